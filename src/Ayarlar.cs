@@ -17,7 +17,7 @@ namespace melsario
             ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 38F));
         }
 
-        public Control Ekle(string _Baslik, Object[] _Secenekler, string _Bolum)
+        public Control Ekle(string _Baslik, Object[] _Secenekler, string _Bolum = null)
         {
             try
             {

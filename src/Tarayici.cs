@@ -43,17 +43,7 @@ namespace melsario
             try
             {
 
-                // Only htm files open directly; any other extension is opened through the chosen
-                // online viewer, with the file address escaped as a query value.
-                string uzanti = AppCore.uzantiBul(isim);
-                if (uzanti != "htm")
-                {
-                    int og = Ayar.ReadInt("OGoruntuleyici");
-                    // Viewer 1 handles only Office formats; for any other extension it falls back
-                    // to viewer 0.
-                    if(og==1 && uzanti != "doc" && uzanti != "ppt" && uzanti != "xls" && uzanti != "docx" && uzanti != "pptx" && uzanti != "xlsx") og = 0;
-                    url = AppCore.goruntuleyici1[og] + Uri.EscapeDataString(url);
-                }
+                url = adres(url, isim);
                 Navigate(url);
 
                 // The job only shows preview progress. It polls once a second until Tamamla sets
@@ -69,6 +59,23 @@ namespace melsario
                 b.Basla();
             }
             catch { }
+        }
+
+        /// <summary>The address a preview of the file isim at url opens.</summary>
+        public static string adres(string url, string isim)
+        {
+            // Only htm files open directly; any other extension is opened through the chosen
+            // online viewer, with the file address escaped as a query value.
+            string uzanti = AppCore.uzantiBul(isim);
+            if (uzanti != "htm")
+            {
+                int og = Ayar.ReadInt("OGoruntuleyici");
+                // Viewer 1 handles only Office formats; for any other extension it falls back
+                // to viewer 0.
+                if(og==1 && uzanti != "doc" && uzanti != "ppt" && uzanti != "xls" && uzanti != "docx" && uzanti != "pptx" && uzanti != "xlsx") og = 0;
+                url = AppCore.goruntuleyici1[og] + Uri.EscapeDataString(url);
+            }
+            return url;
         }
 
         //yeni pencere acilmaya calisildiginda

@@ -202,7 +202,7 @@ namespace melsario
 				AppCore.MainTabs.TabPages.Add(AppCore.SettingsTab);
 				
 				AppCore.DownloadTab.Controls.Add(AppCore.MainToolStrip);
-				AppCore.MainToolStrip.Items.Add(AppCore.DownloadTab.pb);
+				AppCore.MainToolStrip.Items.Add(AppCore.DownloadTab.ProgressBar);
 				AppCore.MainToolStrip.Items.Add(AppCore.tumunuSecButon(AppCore.DownloadList, true));
 				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
 				AppCore.MainToolStrip.Items.Add(AppCore.MainButton1);
@@ -217,7 +217,7 @@ namespace melsario
 				AppCore.MainToolStrip.Items.Add(AppCore.MainButton6);
 				AppCore.MainToolStrip.Items.Add(AppCore.hakkindaButon());
 				
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.FileOpTab.pb);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.FileOpTab.ProgressBar);
 				AppCore.SecondaryToolStrip.Items.Add(AppCore.tumunuSecButon());
 				AppCore.SecondaryToolStrip.Items.Add(new ToolStripSeparator());
 				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton1);
@@ -264,7 +264,7 @@ namespace melsario
 				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton8);
 				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton3);
 				
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.SettingsTab.pb);
+				AppCore.TertiaryToolStrip.Items.Add(AppCore.SettingsTab.ProgressBar);
 				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton1);
 				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton2);
 				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton3);
@@ -278,12 +278,12 @@ namespace melsario
 				AppCore.FileOpTab.Controls.Add(AppCore.SecondaryToolStrip);
 				AppCore.FileOpTab.Controls.Add(AppCore.FolderList);
 				AppCore.FileOpTab.Controls.Add(AppCore.FileList);
-				AppCore.FileOpTab.ts = AppCore.SecondaryToolStrip;
+				AppCore.FileOpTab.ToolStrip = AppCore.SecondaryToolStrip;
 				
 				AppCore.SettingsTab.Controls.Add(AppCore.TertiaryToolStrip);
 				AppCore.SettingsTab.Controls.Add(AppCore.ayarlar);
-				AppCore.SettingsTab.ts = AppCore.TertiaryToolStrip;
-				AppCore.SettingsTab.c = AppCore.ayarlar;
+				AppCore.SettingsTab.ToolStrip = AppCore.TertiaryToolStrip;
+				AppCore.SettingsTab.Content = AppCore.ayarlar;
 
 				AppCore.DownloadList.Columns.Add(StringTranslator.Translate("Bağlantı"));
 				AppCore.DownloadList.Columns.Add(StringTranslator.Translate("Dosya Adı"));

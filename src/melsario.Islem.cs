@@ -110,7 +110,7 @@ namespace melsario
             {
                 AppCore.WriteErrorLogWithItems(SourceName, DestinationName, AppCore.CreateError("İşlem zaten tamamlandığı için başlatılamadı"), lvi, lvi2);
             }
-            else if (IsBusy)
+            else if (IsBusy && !duraklatildi)
             {
                 // A restart while the worker is still busy is retried once it is free, because
                 // RunWorkerAsync would throw.
@@ -153,6 +153,9 @@ namespace melsario
                 // is not started again.
                 if (duraklatildi)
                 {
+                    // It was counted when it first started.
+                    if (adet != null) adet.total--;
+                    AppCore.adetTum.total--;
                     duraklatildi = false;
                     if (AppCore.gecerli(lvi)) lvi.ForeColor = AppCore.renk2;
                     if (AppCore.gecerli(lvi2)) lvi2.ForeColor = AppCore.renk2;
@@ -203,17 +206,13 @@ namespace melsario
             {
                 bitirilmedi = false;
 
-                // The worker thread is interrupted and then aborted so a blocked download stops at
-                // once. OnDoWork turns either into a cancel.
-                if (bwThread != null && IsBusy)
+                // The worker thread is aborted so a blocked download stops at once; OnDoWork turns
+                // it into a cancel. It is not also interrupted: the worker is a pool thread, and
+                // Mono fails on the pair or leaves the interrupt to a later task of that thread. A
+                // task failing on its own worker thread is not aborted, or the rest of Bitir would
+                // never run.
+                if (bwThread != null && IsBusy && bwThread != Thread.CurrentThread)
                 {
-                    try
-                    {
-                        bwThread.Interrupt();
-                    }
-                    catch
-                    {
-                    }
                     try
                     {
                         bwThread.Abort();
@@ -318,6 +317,8 @@ namespace melsario
             else
             {
                 AppCore.WriteLogWithItems(SourceName, DestinationName, "İptal edildi", lvi, lvi2);
+                // A cancelled run is no success, and a paused one is started afresh next time.
+                tamam = duraklatildi = false;
                 Bitir();
             }
         }
@@ -372,6 +373,8 @@ namespace melsario
                 // Any other failure finishes the task with the error logged against its rows.
                 Bitir(ex);
             }
+            // The pool thread goes on to other work, where Bitir must no longer abort it.
+            bwThread = null;
         }
     }
 }

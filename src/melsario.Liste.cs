@@ -10,9 +10,9 @@ namespace melsario
     /// </summary>
     public class Liste : ListView
     {
-        public new ContextMenuStrip ContextMenu;
-        public ListViewItem RightClickedItem;
-        public Stack<ListViewItem> PendingSelection = new Stack<ListViewItem>();
+        public ContextMenuStrip cms;
+        public ListViewItem sag;
+        public Stack<ListViewItem> st = new Stack<ListViewItem>();
         public TabPage tpOnce;
         public ToolStripLabel ContextLabel;
         public bool bas = true;
@@ -23,23 +23,23 @@ namespace melsario
         {
             Ayarla();
 
-            ContextMenu = new ContextMenuStrip();
+            cms = new ContextMenuStrip();
             ContextLabel = new ToolStripLabel("a");
-            ContextMenu.Items.Add(ContextLabel);
-            ContextMenu.Items.Add(new ToolStripSeparator());
-            ContextMenu.ItemAdded += (param0, param1) =>
+            cms.Items.Add(ContextLabel);
+            cms.Items.Add(new ToolStripSeparator());
+            cms.ItemAdded += (param0, param1) =>
             {
                 boyutlandirSag();
             };
-            ContextMenu.ImageList = AppCore.resimler;
-            ContextMenu.AutoClose = true;
-            ContextMenu.ItemClicked += (param0, param1) =>
+            cms.ImageList = AppCore.resimler;
+            cms.AutoClose = true;
+            cms.ItemClicked += (param0, param1) =>
             {
-                ContextMenu.Hide();
+                cms.Hide();
             };
 
             aranan = null;
-            RightClickedItem = null;
+            sag = null;
             CausesValidation = false;
             CheckBoxes = true;
             FullRowSelect = false;
@@ -94,8 +94,8 @@ namespace melsario
         /// </summary>
         private void boyutlandirSag()
         {
-            ContextMenu.AutoSize = false;
-            ContextMenu.AutoSize = true;
+            cms.AutoSize = false;
+            cms.AutoSize = true;
         }
 
         public void asagiKaydir()
@@ -114,7 +114,7 @@ namespace melsario
             try
             {
                 Point p = PointToClient(Cursor.Position);
-                return RightClickedItem = GetItemAt(p.X, p.Y);
+                return sag = GetItemAt(p.X, p.Y);
             }
             catch
             {
@@ -204,14 +204,14 @@ namespace melsario
         {
             try
             {
-                if (e.Button == MouseButtons.Right && AppCore.gecerli(ContextMenu) && ContextMenu.Items.Count > 0)
+                if (e.Button == MouseButtons.Right && AppCore.gecerli(cms) && cms.Items.Count > 0)
                 {
                     if (FocusedItem.Bounds.Contains(e.Location))
                     {
                         ContextLabel.Text = sagGetir().Text;
-                        ContextLabel.ImageKey = RightClickedItem.ImageKey;
+                        ContextLabel.ImageKey = sag.ImageKey;
                         boyutlandirSag();
-                        ContextMenu.Show(Cursor.Position);
+                        cms.Show(Cursor.Position);
                     }
                 }
             }
@@ -296,7 +296,7 @@ namespace melsario
                         {
                             try
                             {
-                                if (AppCore.gecerli(sagGetir())) RightClickedItem.Checked = !RightClickedItem.Checked;
+                                if (AppCore.gecerli(sagGetir())) sag.Checked = !sag.Checked;
                             }
                             catch
                             {
@@ -313,15 +313,15 @@ namespace melsario
                     foreach (object o in SelectedItems)
                     {
                         ListViewItem lvi = (ListViewItem)o;
-                        PendingSelection.Push(lvi);
+                        st.Push(lvi);
                     }
                     base.WndProc(ref msg);
 
-                    while (PendingSelection.Count > 0)
+                    while (st.Count > 0)
                     {
                         try
                         {
-                            ListViewItem lvi = PendingSelection.Pop();
+                            ListViewItem lvi = st.Pop();
                             if (!lvi.Selected) lvi.Selected = true;
                         }
                         catch
@@ -343,7 +343,7 @@ namespace melsario
         {
             try
             {
-                ContextMenu.Dispose();
+                cms.Dispose();
                 ContextLabel.Dispose();
             }
             catch

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using melsario;
+using Microsoft.Win32;
+using Xunit;
+
+namespace belgeindir.Tests
+{
+    [Collection("program")]
+    public class AyarTests
+    {
+        [Fact]
+        public void DisaVeIceAktar_DegerleriGeriGetirir()
+        {
+            string dosya = Path.Combine(Ortam.Kutuphane, "ayarlar.reg");
+            Ayar.WriteSetting("Deneme", "C:\\a \"b\"");
+            AppCore.ayarYaz(dosya);
+            Assert.Contains("\"Deneme\"=\"C:\\\\a \\\"b\\\"\"", File.ReadAllText(dosya));
+            Ayar.WriteSetting("Deneme", "x");
+            AppCore.ayarOku(dosya);
+            Assert.Equal("C:\\a \"b\"", Registry.GetValue(AppCore.anahtar, "Deneme", null));
+            Assert.Equal(Ortam.Kutuphane, Registry.GetValue(AppCore.anahtar, "GKlasor", null));
+        }
+
+        [Fact]
+        public void Sifirla_AnahtariSilerVeYenidenBaslatmayiSorar()
+        {
+            string dosya = Path.Combine(Ortam.Kutuphane, "yedek.reg");
+            AppCore.ayarYaz(dosya);
+            try
+            {
+                Ortam.Ui(() => AppCore.BottomButton3.PerformClick());
+                Assert.Null(Registry.GetValue(AppCore.anahtar, "GKlasor", null));
+                Assert.True(Ortam.MesajVar("Ayarlar sıfırlandı"));
+                Assert.True(Ortam.MesajVar("Değişiklerin geçerli olması için uygulamayı yeniden başlatmak istiyor musunuz?"));
+            }
+            finally
+            {
+                AppCore.ayarOku(dosya);
+            }
+        }
+
+        [Fact]
+        public void Hakkinda_SurumuGosterir()
+        {
+            Ortam.Ui(() => AppCore.MainToolStrip.Items.Cast<ToolStripItem>().Last().PerformClick());
+            Assert.True(Ortam.MesajVar(AppCore.baslik + Environment.NewLine + "Kullanılan Sürüm: 1.0.0.0" + Environment.NewLine + AppCore.alikoker));
+        }
+
+        [Fact]
+        public void YeniSurum_YalnizDahaYeniSurumdeSorar()
+        {
+            Assert.True(AppCore.yeniMi("1.0.1"));
+            Assert.False(AppCore.yeniMi("1.0.0"));
+            Assert.False(AppCore.yeniMi("0.9.9.9"));
+            AppCore.kontrolGuncelleme();
+            Ortam.Bekle(() => Ortam.LogVar("Tamamlandı"));
+            System.Threading.Thread.Sleep(500);
+            Assert.False(Ortam.MesajVar("Programın yeni sürümünü indirmek ister misiniz?"));
+        }
+    }
+}
