@@ -19,7 +19,9 @@ namespace melsario
                 string exe = "\"" + Application.ExecutablePath + "\" yenidenbaslat";
                 if (Type.GetType("Mono.Runtime") != null) Process.Start("mono", exe);
                 else Process.Start(Application.ExecutablePath, "yenidenbaslat");
-                Application.Exit();
+                // Exits from the main loop: Mono does not end it when Exit is called from within a
+                // control's event, such as a settings box's change.
+                MainTabs.BeginInvoke(new MethodInvoker(Application.Exit));
             }
             catch
             {

@@ -98,8 +98,10 @@ namespace melsario
             }
             if (p.altIslemler.Exists(a => !a.tamam)) throw CreateError("İşlem başlatılamadı");
 
-            AppCore.WriteLogWithItems(p.SourceName, p.DestinationName, "Birleştiriliyor", p.lvi, p.lvi2);
-            using (FileStream f = new FileStream(hedef, FileMode.CreateNew))
+            WriteLogWithItems(p.SourceName, p.DestinationName, "Birleştiriliyor", p.lvi, p.lvi2);
+            // Joined under a name the library does not list, then renamed, so that the library's
+            // watcher shows the file once it is whole.
+            using (FileStream f = new FileStream(hedef + ".part", FileMode.Create))
             {
                 foreach (Indir i in parcalar)
                 {
@@ -108,6 +110,7 @@ namespace melsario
                     File.Delete(parca);
                 }
             }
+            File.Move(hedef + ".part", hedef);
             foreach (string f in Directory.GetFiles(klasor, Path.GetFileName(hedef) + ".*.part"))
             {
                 try { File.Delete(f); }

@@ -6,7 +6,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.VisualBasic;
 
 namespace melsario
 {
@@ -46,7 +45,7 @@ namespace melsario
 
         // Message boxes and input boxes go through these, so that every question has one place.
         public static Func<string, MessageBoxButtons, MessageBoxIcon, DialogResult> Mesaj = (s, b, i) => MessageBox.Show(s, baslik, b, i);
-        public static Func<string, string, string> Giris = (s, d) => Interaction.InputBox(s, baslik, d);
+        public static Func<string, string, string> Giris = girisKutusu;
 
         public static ImageList resimler = new ImageList();
         public static ToolTip ToolTipMain = new ToolTip(), ToolTipSecondary = new ToolTip();
@@ -195,6 +194,29 @@ namespace melsario
             if (gecerli(l) && l.SubItems.Count > 4) l.SubItems[4].Text = d;
         }
 
+        /// <summary>
+        /// A box asking for one line of text, prefilled with varsayilan; cancelled, it gives "". The
+        /// form is disposed at once: Mono fails when it finalizes an undisposed dialog.
+        /// </summary>
+        static string girisKutusu(string soru, string varsayilan)
+        {
+            using (Form f = new Form())
+            {
+                Label l = new Label { Text = soru, Location = new Point(10, 10), AutoSize = true };
+                TextBox t = new TextBox { Text = varsayilan, Location = new Point(10, 35), Width = 360 };
+                Button tamam = new Button { Text = StringTranslator.Translate("Tamam"), DialogResult = DialogResult.OK, Location = new Point(214, 70) };
+                Button iptal = new Button { Text = StringTranslator.Translate("İptal"), DialogResult = DialogResult.Cancel, Location = new Point(295, 70) };
+                f.Text = baslik;
+                f.ClientSize = new Size(380, 105);
+                f.FormBorderStyle = FormBorderStyle.FixedDialog;
+                f.StartPosition = FormStartPosition.CenterParent;
+                f.Controls.AddRange(new Control[] { l, t, tamam, iptal });
+                f.AcceptButton = tamam;
+                f.CancelButton = iptal;
+                return f.ShowDialog() == DialogResult.OK ? t.Text : "";
+            }
+        }
+
         /// <summary>Asks for a folder; a cancelled dialog gives secili back.</summary>
         public static string girisKlasor(string aciklama, string secili, bool yeniKlasorGizle)
         {
@@ -263,6 +285,9 @@ namespace melsario
             TabPage t = MainTabs.SelectedTab;
             if (t != null && t != DownloadTab && t != FileOpTab && t != SettingsTab)
             {
+                // The tab before it is selected first; Mono's TabControl fails to paint after its
+                // selected tab is removed.
+                MainTabs.SelectedIndex = MainTabs.SelectedIndex - 1;
                 MainTabs.TabPages.Remove(t);
                 t.Dispose();
             }

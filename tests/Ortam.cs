@@ -72,6 +72,12 @@ namespace belgeindir.Tests
         {
             Ui(() => Form.Close());
             program.Join(30000);
+            try
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\melsario\belgeindir-test");
+                Directory.Delete(Kutuphane, true);
+            }
+            catch { }
         }
 
         static string OrnekKlasoru()
