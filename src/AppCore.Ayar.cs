@@ -36,31 +36,33 @@ namespace melsario
 
         public static void ayarDis()
         {
-            using (SaveFileDialog d = new SaveFileDialog())
-            {
-                d.Title = StringTranslator.Translate("Lütfen ayarların kaydedileceği dosyayı seçin");
-                d.Filter = StringTranslator.Translate("Reg dosyası") + " (*.reg)|*.reg";
-                if (d.ShowDialog() != DialogResult.OK) return;
-                try { ayarYaz(d.FileName); }
-                catch (Exception ex) { ShowWarning(ex.Message); }
-            }
+            regDosyasi(new SaveFileDialog(), "Lütfen ayarların kaydedileceği dosyayı seçin", ayarYaz);
         }
 
         public static void ayarIc()
         {
-            using (OpenFileDialog d = new OpenFileDialog())
+            if (regDosyasi(new OpenFileDialog(), "Lütfen ayarların okunacağı dosyayı seçin", ayarOku)) yenidenBaslat();
+        }
+
+        /// <summary>Asks for a .reg file with d and runs islem on it; false when cancelled or failed.</summary>
+        static bool regDosyasi(FileDialog d, string baslik, Action<string> islem)
+        {
+            using (d)
             {
-                d.Title = StringTranslator.Translate("Lütfen ayarların okunacağı dosyayı seçin");
+                d.Title = StringTranslator.Translate(baslik);
                 d.Filter = StringTranslator.Translate("Reg dosyası") + " (*.reg)|*.reg";
-                if (d.ShowDialog() != DialogResult.OK) return;
-                try { ayarOku(d.FileName); }
+                if (d.ShowDialog() != DialogResult.OK) return false;
+                try
+                {
+                    islem(d.FileName);
+                    return true;
+                }
                 catch (Exception ex)
                 {
                     ShowWarning(ex.Message);
-                    return;
+                    return false;
                 }
             }
-            yenidenBaslat();
         }
 
         /// <summary>Writes every value of the settings key to a .reg file.</summary>

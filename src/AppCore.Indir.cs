@@ -230,13 +230,8 @@ namespace melsario
         /// <summary>A task on every checked row of a list.</summary>
         public static void gorevler(Liste l, gorev g)
         {
-            List<ListViewItem> secili = new List<ListViewItem>();
-            foreach (ListViewItem i in l.CheckedItems) secili.Add(i);
-            if (secili.Count == 0)
-            {
-                ShowWarning("Lütfen seçim yapın");
-                return;
-            }
+            List<ListViewItem> secili = secilenler("Lütfen seçim yapın", l);
+            if (secili == null) return;
             if (g == gorev.Delete && !soru("Seçilenleri silmek istediğinizden emin misiniz?")) return;
             if (g == gorev.kopyala) panoYaz();
             foreach (ListViewItem i in secili) gorevler(l, g, i, false);

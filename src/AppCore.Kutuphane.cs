@@ -9,14 +9,8 @@ namespace melsario
         /// <summary>A library task on the checked rows of both lists.</summary>
         public static void gorevler2(gorev g)
         {
-            List<ListViewItem> secili = new List<ListViewItem>();
-            foreach (ListViewItem i in FolderList.CheckedItems) secili.Add(i);
-            foreach (ListViewItem i in FileList.CheckedItems) secili.Add(i);
-            if (secili.Count == 0)
-            {
-                ShowWarning("Lütfen seçim yapın");
-                return;
-            }
+            List<ListViewItem> secili = secilenler("Lütfen seçim yapın", FolderList, FileList);
+            if (secili == null) return;
             string hedef = null;
             if (g == gorev.kopyala || g == gorev.tasi)
             {

@@ -45,13 +45,8 @@ namespace melsario
 
         public static void onizleme(TabPage t, Liste l)
         {
-            List<ListViewItem> secili = new List<ListViewItem>();
-            foreach (ListViewItem i in l.CheckedItems) secili.Add(i);
-            if (secili.Count == 0)
-            {
-                ShowWarning("Lütfen seçim yapın veya dosyaya çift tıklayın");
-                return;
-            }
+            List<ListViewItem> secili = secilenler("Lütfen seçim yapın veya dosyaya çift tıklayın", l);
+            if (secili == null) return;
             if (secili.Count > 5 && Ayar.okuBool("OSekmeAcilirkenUyar") && !soru("Çok sayıda sekme açılacak, emin misiniz?")) return;
             foreach (ListViewItem i in secili) onizleme(t, i);
         }

@@ -293,6 +293,17 @@ namespace melsario
             }
         }
 
+        /// <summary>The checked rows of the lists; with none, the warning uyari and null.</summary>
+        static List<ListViewItem> secilenler(string uyari, params Liste[] listeler)
+        {
+            List<ListViewItem> secili = new List<ListViewItem>();
+            foreach (Liste l in listeler)
+                foreach (ListViewItem i in l.CheckedItems) secili.Add(i);
+            if (secili.Count > 0) return secili;
+            ShowWarning(uyari);
+            return null;
+        }
+
         public static ListViewItem lviGetir(Liste l, string ad)
         {
             return l.Items[ad];
