@@ -334,7 +334,7 @@ namespace melsario
 
         protected override void OnDoWork(DoWorkEventArgs e)
         {
-            // The thread is stored so Bitir can interrupt or abort it.
+            // The thread is stored so Bitir can abort it.
             bwThread = Thread.CurrentThread;
             if (Ayar.okuBool("PYuksekIsParcacikOncelik"))
             {
