@@ -140,8 +140,9 @@ namespace melsario
 
         /// <summary>
         /// Runs f on a thread of its own while the job's worker waits for it, so that stopping the
-        /// job (Islem.Bitir interrupts and aborts the worker) never stops a thread inside a web
-        /// request; loops in f end on the job's CancellationPending.
+        /// job (Islem.Bitir aborts the worker) never stops a thread inside a web request; loops in
+        /// f end once the job is finished (bitirilmedi), as Mono clears CancellationPending when
+        /// the aborted worker completes.
         /// </summary>
         static T arkada<T>(Func<T> f)
         {
@@ -247,6 +248,9 @@ namespace melsario
                 }
                 catch (Exception ex)
                 {
+                    // Islem.Bitir aborts a step when it or the whole fetch times out (or its tab,
+                    // rows and all, is closed): the row shows the timeout, not the abort.
+                    if (ex is ThreadAbortException) ex = CreateError("İşlem zaman aşımına uğradı");
                     ui(() => durumYaz(r, StringTranslator.Translate("Hata") + ": " + ex.Message));
                     throw;
                 }

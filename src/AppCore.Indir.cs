@@ -168,8 +168,8 @@ namespace melsario
                 {
                     f.Write(tampon, 0, n);
                     parca.boyutIndirilen += n;
-                    while (ana.duraklatildi && !alt.CancellationPending) Thread.Sleep(200);
-                    if (alt.CancellationPending) return false;
+                    while (ana.duraklatildi && alt.bitirilmedi) Thread.Sleep(200);
+                    if (!alt.bitirilmedi) return false;
                 }
             }
             if (parca.boyutParca > 0 && parca.boyutIndirilen != parca.boyutParca) throw CreateError("Hata");

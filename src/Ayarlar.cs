@@ -37,7 +37,7 @@ namespace melsario
                 Label _Baslik2 = new Label();
                 _Baslik2.Text = StringTranslator.Translate(_Baslik);
                 _Baslik2.TextAlign = ContentAlignment.MiddleLeft;
-                _Baslik2.Dock = DockStyle.Fill;
+                _Baslik2.Anchor = AnchorStyles.Left | AnchorStyles.Right;
                 Controls.Add(_Baslik2, 1, _Satir);
                 // A null option list means the shared folder button fills the input cell. Its
                 // hover handlers are added again on every such call.

@@ -87,9 +87,10 @@ namespace melsario
             int DMiktar = Ayar.ReadInt("DMiktar");
             // Downloads whose queue position is at or past the limit wait instead of starting.
             // Example: with DMiktar 3, positions 0 to 2 start and position 3 waits. A limit of 0
-            // or less means no limit. beklemede stops a second waiting thread from being spawned.
-            if (indirme && !beklemede && DMiktar > 0 && sira >= DMiktar)
+            // or less means no limit. A start while already waiting is left to the waiting thread.
+            if (indirme && DMiktar > 0 && sira >= DMiktar)
             {
+                if (beklemede) return;
                 beklemede = true;
                 AppCore.WriteLogWithItems(SourceName, DestinationName, "Beklemede", lvi, lvi2);
 
@@ -153,9 +154,10 @@ namespace melsario
                 // is not started again.
                 if (duraklatildi)
                 {
-                    // It was counted when it first started.
+                    // It was counted, and its run numbered, when it first started.
                     if (adet != null) adet.total--;
                     AppCore.adetTum.total--;
+                    tekrar--;
                     duraklatildi = false;
                     if (AppCore.gecerli(lvi)) lvi.ForeColor = AppCore.renk2;
                     if (AppCore.gecerli(lvi2)) lvi2.ForeColor = AppCore.renk2;

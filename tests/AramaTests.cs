@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using melsario;
 using Xunit;
@@ -50,6 +54,45 @@ namespace belgeindir.Tests
             Liste l = Ara("zzyzx", "pdf");
             Ortam.Bekle(() => Ortam.LogVar("Tamamlandı") && ((Sekme)l.tpOnce).ProgressBar.Value == 100);
             Assert.Equal(0, Ortam.Ui(() => l.Items.Count));
+        }
+
+        [Fact]
+        public void BilgiGetir_ZamanAsimindaSatirZamanAsiminiGosterir()
+        {
+            TcpListener t = new TcpListener(IPAddress.Loopback, 0);
+            t.Start();
+            string kok = "http://127.0.0.1:" + ((IPEndPoint)t.LocalEndpoint).Port;
+            t.Stop();
+            HttpListener h = new HttpListener();
+            h.Prefixes.Add(kok + "/");
+            h.Start();
+            // Answers the search with a link to itself, and never its HEAD.
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext c = h.GetContext();
+                    if (c.Request.HttpMethod == "HEAD") continue;
+                    byte[] b = Encoding.UTF8.GetBytes("<a href=\"" + kok + "/yavas.pdf\">Yavaş</a>");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            string arama = AppCore.aramaAdresi;
+            AppCore.aramaAdresi = kok + "/ara?q={0}&tur={1}&adet={2}&bas={3}";
+            Ayar.WriteSetting("TDosyaAd", 1);
+            try
+            {
+                Liste l = Ara("yavas", "pdf");
+                Ortam.Bekle(() => l.Items.Count == 1 && l.Items[0].SubItems[4].Text != "");
+                Assert.Equal("Hata: İşlem zaman aşımına uğradı", Ortam.Ui(() => l.Items[0].SubItems[4].Text));
+                Ortam.Ui(() => AppCore.sekmeKapat());
+            }
+            finally
+            {
+                AppCore.aramaAdresi = arama;
+                Ayar.WriteSetting("TDosyaAd", 5000);
+            }
         }
 
         [Fact]

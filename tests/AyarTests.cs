@@ -11,6 +11,31 @@ namespace belgeindir.Tests
     [Collection("program")]
     public class AyarTests
     {
+        /// <summary>The input control of the settings row whose label is baslik.</summary>
+        static Control Satir(string baslik)
+        {
+            return AppCore.ayarlar.GetControlFromPosition(2, AppCore.ayarlar.GetRow(AppCore.ayarlar.Controls.OfType<Label>().First(l => l.Text == baslik)));
+        }
+
+        [Fact]
+        public void Ayarlar_SatirHemenKaydederUygularYenidenBaslatmayiSorar()
+        {
+            Ortam.Ui(() =>
+            {
+                ((ComboBox)Satir("Varsayılan dosya türü")).SelectedIndex = Array.IndexOf(AppCore.turler, "doc");
+                Assert.Equal("doc", AppCore.SearchBox.Text);
+                ((ComboBox)Satir("Araç çubuğunda etiketleri gizle")).SelectedIndex = 0;
+            });
+            Assert.Equal("" + Array.IndexOf(AppCore.turler, "doc"), Registry.GetValue(AppCore.anahtar, "ATur", null));
+            Assert.Equal("0", Registry.GetValue(AppCore.anahtar, "GYaziGizle", null));
+            Assert.True(Ortam.MesajVar("Değişiklerin geçerli olması için uygulamayı yeniden başlatmak istiyor musunuz?"));
+            Ortam.Ui(() => ((ComboBox)Satir("Varsayılan dosya türü")).SelectedIndex = Array.IndexOf(AppCore.turler, "pdf"));
+            // The rows below the window are reached by scrolling.
+            Ortam.Ui(() => AppCore.sekmeGec(AppCore.SettingsTab));
+            Assert.True(Ortam.Ui(() => AppCore.ayarlar.VerticalScroll.Visible));
+            Ortam.Ui(() => AppCore.sekmeGec(AppCore.DownloadTab));
+        }
+
         [Fact]
         public void DisaVeIceAktar_DegerleriGeriGetirir()
         {

@@ -57,8 +57,14 @@ namespace belgeindir.Tests
             string[] dosyalar = { "ekonomi-kitabi.pdf", "osmanli-tarihi.pdf", "dilekce-ornegi.doc" };
             try
             {
-                Ortam.Ui(() => { foreach (string f in dosyalar) AppCore.indir(null, new ListViewItem(Adres(f))); });
-                ListViewItem[] d = dosyalar.Select(f => Satir(Adres(f))).ToArray();
+                ListViewItem[] d = Ortam.Ui(() =>
+                {
+                    foreach (string f in dosyalar) AppCore.indir(null, new ListViewItem(Adres(f)));
+                    ListViewItem[] s = dosyalar.Select(f => Satir(Adres(f))).ToArray();
+                    // İndir on a waiting row leaves it waiting for its turn.
+                    AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.basla, s[2], false);
+                    return s;
+                });
                 Assert.Equal("Beklemede", Ortam.Ui(() => d[2].SubItems[4].Text));
                 Ortam.Bekle(() => d.All(i => i.Tag != null), 60000);
                 for (int i = 0; i < 3; i++) AyniMi(dosyalar[i], d[i]);
@@ -95,8 +101,20 @@ namespace belgeindir.Tests
             Assert.Equal(boyut, Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "yavas"), "*.part").Sum(f => new FileInfo(f).Length));
 
             Ortam.Ui(() => AppCore.MainButton1.PerformClick());
-            Ortam.Ui(() => AppCore.MainButton3.PerformClick());
-            Ortam.Bekle(() => d.SubItems[4].Text == "İptal edildi");
+            Ortam.Bekle(() => d.Tag != null, 60000);
+            AyniMi("ekonomi-kitabi.pdf", d);
+            Assert.Empty(Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "yavas"), "*.part"));
+
+            // A stopped download stops every part; İndir starts it again.
+            Ortam.Ui(() => AppCore.indir("durdur", new ListViewItem(adres)));
+            d = Satir(adres);
+            Ortam.Bekle(() => d.SubItems[4].Text.StartsWith("%"));
+            Ortam.Ui(() => { AppCore.DownloadList.Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = i == d); AppCore.MainButton3.PerformClick(); });
+            Assert.Equal("İptal edildi", Ortam.Ui(() => d.SubItems[4].Text));
+            Thread.Sleep(500);
+            boyut = Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "durdur"), "*.part").Sum(f => new FileInfo(f).Length);
+            Thread.Sleep(1000);
+            Assert.Equal(boyut, Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "durdur"), "*.part").Sum(f => new FileInfo(f).Length));
             Ortam.Ui(() => AppCore.MainButton1.PerformClick());
             Ortam.Bekle(() => d.Tag != null, 60000);
             AyniMi("ekonomi-kitabi.pdf", d);
