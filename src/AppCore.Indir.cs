@@ -96,6 +96,8 @@ namespace melsario
                 string durum = boyut > 0 ? "%" + inen * 100 / boyut : Birim(inen);
                 ui(() => { if (!p.duraklatildi && p.bitirilmedi) p.lvi2.SubItems[4].Text = durum; });
             }
+            // A stopped or deleted download is not joined, should the abort of its worker come late.
+            if (!p.bitirilmedi) return;
             if (p.altIslemler.Exists(a => !a.tamam)) throw CreateError("İşlem başlatılamadı");
 
             WriteLogWithItems(p.SourceName, p.DestinationName, "Birleştiriliyor", p.lvi, p.lvi2);
