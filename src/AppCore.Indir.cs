@@ -254,7 +254,8 @@ namespace melsario
             {
                 case gorev.basla:
                     if (l != DownloadList) indir(l.aranan, item);
-                    else if (p != null)
+                    // A running download goes on as it is.
+                    else if (p != null && !(p.baslatildi && p.bitirilmedi && !p.duraklatildi))
                     {
                         // A finished download takes a new place in the queue.
                         if (p.sira < 0 && !p.IsBusy && p.tekrarlanabilir)

@@ -61,13 +61,16 @@ namespace belgeindir.Tests
                 {
                     foreach (string f in dosyalar) AppCore.indir(null, new ListViewItem(Adres(f)));
                     ListViewItem[] s = dosyalar.Select(f => Satir(Adres(f))).ToArray();
-                    // İndir on a waiting row leaves it waiting for its turn.
+                    // İndir on a running or waiting row leaves it as it is.
+                    AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.basla, s[0], false);
                     AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.basla, s[2], false);
                     return s;
                 });
                 Assert.Equal("Beklemede", Ortam.Ui(() => d[2].SubItems[4].Text));
                 Ortam.Bekle(() => d.All(i => i.Tag != null), 60000);
                 for (int i = 0; i < 3; i++) AyniMi(dosyalar[i], d[i]);
+                Thread.Sleep(1500);
+                Assert.All(d, i => Assert.Equal("Tamamlandı", Ortam.Ui(() => i.SubItems[4].Text)));
                 Assert.True(File.Exists(Path.Combine(Ortam.Kutuphane, "osmanli-tarihi.pdf")));
 
                 Ortam.Ui(() => AppCore.indir(null, new ListViewItem(Adres("osmanli-tarihi.pdf"))));
