@@ -104,8 +104,13 @@ namespace melsario
 
             try
             {
-                // Cleanup runs on a separate thread so closing the tab does not wait for jobs to
-                // cancel; base.Dispose continues right away.
+                // Changed before the jobs are cancelled, which lets other code tell that this tab
+                // is closing.
+                Name = "0";
+                int hash = GetHashCode();
+
+                // The jobs are cancelled on a separate thread so closing the tab does not wait for
+                // them; the controls stay on this thread, the one that made them.
                 Thread t = new Thread(delegate()
                 {
                     if (animasyon != null)
@@ -119,11 +124,6 @@ namespace melsario
 
                     try
                     {
-                        // Changed before the jobs are cancelled, which lets other code tell that
-                        // this tab is closing.
-                        Name = "0";
-                        int hash = GetHashCode();
-
                         // Matches are gathered first and removed afterwards, because removing from
                         // JobList while looping by index would skip items.
                         Stack<Islem> st = new Stack<Islem>();
@@ -150,31 +150,35 @@ namespace melsario
                             }
                         }
                         st = null;
-
-
-                        // Toolstripi de disposelayalim
-                        foreach (ToolStripItem s in ToolStrip.Items)
-                        {
-                            try { s.Dispose(); }
-                            catch { }
-                        }
-                        try { ToolStrip.Items.Clear(); }
-                        catch { }
-
-
-                        // Tum kontrolleri de disposelayalim
-                        foreach (Control k in Controls)
-                        {
-                            try { k.Dispose(); }
-                            catch { }
-                        }
-                        try { Controls.Clear(); }
-                        catch { }
                     }
                     catch { }
                 });
                 AppCore.ayarla(t);
                 t.Start();
+
+                // Toolstripi de disposelayalim
+                // Disposing an item or control takes it out of its collection, so both are
+                // disposed from the last one back.
+                if (ToolStrip != null)
+                {
+                    for (int i = ToolStrip.Items.Count - 1; i >= 0; i--)
+                    {
+                        try { ToolStrip.Items[i].Dispose(); }
+                        catch { }
+                    }
+                    try { ToolStrip.Items.Clear(); }
+                    catch { }
+                }
+
+
+                // Tum kontrolleri de disposelayalim
+                for (int i = Controls.Count - 1; i >= 0; i--)
+                {
+                    try { Controls[i].Dispose(); }
+                    catch { }
+                }
+                try { Controls.Clear(); }
+                catch { }
             }
             catch { }
 

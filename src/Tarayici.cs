@@ -32,7 +32,11 @@ namespace melsario
 
             DocumentCompleted += delegate { Tamamla(); };
             Navigated += delegate { Tamamla(); };
-            ParentChanged += delegate { Basla(); };
+            // Loading starts once, when the browser is first put in its tab; a later move or its
+            // removal starts no second preview.
+            EventHandler ilk = null;
+            ilk = delegate { ParentChanged -= ilk; Basla(); };
+            ParentChanged += ilk;
             NewWindow += YeniPencereAcildi;
             AppCore.ayarla(this);
         }

@@ -1398,16 +1398,15 @@ namespace melsario
 				if(AppCore.FolderWatcher.EnableRaisingEvents && e.ChangeType == WatcherChangeTypes.Changed)
 				{
 					ListViewItem lvi = AppCore.lviGetir(AppCore.FileList, e.Name);
-					int size = 0;
+					long size = 0;
 					string ct = "";
 					string wt = "";
 
 					try
 					{
 						FileInfo fi = new FileInfo(e.FullPath);
-						// The cast to int overflows for files of 2 GB or more, and the result then
-						// wraps; if FileInfo fails, size stays 0 and both dates stay empty.
-						size = (int)fi.Length;
+						// If FileInfo fails, size stays 0 and both dates stay empty.
+						size = fi.Length;
 						ct = fi.CreationTime.ToString();
 						wt = fi.LastWriteTime.ToString();
 					}

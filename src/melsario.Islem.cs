@@ -164,6 +164,9 @@ namespace melsario
                 }
                 else if (AppCore.gecerli(sekme) && sekme.Name == "0")
                 {
+                    // The task of a closing tab is cancelled instead of started. It counts as
+                    // started, so that Iptal finishes it and matches the total counted above.
+                    baslatildi = true;
                     Iptal(false);
                 }
                 else
@@ -182,12 +185,14 @@ namespace melsario
 
                     // The watchdog waits 3 seconds longer than Timeout. Example: Timeout 5000 ends
                     // the task after 8000 ms if it has not finished. Zero or less disables it.
+                    // It ends only the run it was started for, not a later run of the task.
                     if (Timeout > 0)
                     {
+                        int calisma = tekrar;
                         Action<string> a = (param0) =>
                         {
                             Thread.Sleep(Timeout + 3000);
-                            if (bitirilmedi)
+                            if (bitirilmedi && tekrar == calisma)
                             {
                                 Bitir(AppCore.CreateError("İşlem zaman aşımına uğradı"));
                             }
@@ -203,10 +208,15 @@ namespace melsario
         public void Bitir()
         {
             // The flag makes Bitir run its work only once per run, even when completion, timeout
-            // and cancel race.
-            if (bitirilmedi)
+            // and cancel race: it is tested and cleared under a lock, so only one of them passes.
+            bool ilk;
+            lock (this)
             {
+                ilk = bitirilmedi;
                 bitirilmedi = false;
+            }
+            if (ilk)
+            {
 
                 // The worker thread is aborted so a blocked download stops at once; OnDoWork turns
                 // it into a cancel. It is not also interrupted: the worker is a pool thread, and

@@ -23,6 +23,9 @@ namespace melsario
             {
                 AppCore.ShowWarning("Uygulama zaten çalışıyor");
             }
+            // The mutex is held until the program ends; unreferenced, it could be collected and
+            // released while the first instance still runs.
+            GC.KeepAlive(mutex);
         }
     }
 }

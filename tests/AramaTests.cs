@@ -87,6 +87,17 @@ namespace belgeindir.Tests
                 Ortam.Bekle(() => l.Items.Count == 1 && l.Items[0].SubItems[4].Text != "");
                 Assert.Equal("Hata: İşlem zaman aşımına uğradı", Ortam.Ui(() => l.Items[0].SubItems[4].Text));
                 Ortam.Ui(() => AppCore.sekmeKapat());
+
+                // The time limit ends only the run it was started for, not a quick restart.
+                Islem p = new Islem("Klasör listeleme", "tekrar", 2000, AppCore.FileOpTab) { tekrarlanabilir = true };
+                int n = 0;
+                p.DoWork += delegate { if (++n == 2) Thread.Sleep(4000); };
+                Ortam.Ui(() => p.Basla());
+                Thread.Sleep(2000);
+                Ortam.Ui(() => p.Basla());
+                Ortam.Bekle(() => !p.bitirilmedi);
+                AppCore.JobList.Remove(p);
+                Assert.True(p.tamam);
             }
             finally
             {

@@ -106,6 +106,8 @@ namespace belgeindir.Tests
             Ortam.Ui(() => AppCore.MainButton1.PerformClick());
             Ortam.Bekle(() => d.Tag != null, 60000);
             AyniMi("ekonomi-kitabi.pdf", d);
+            // The resumed download was counted once, so the tab's bar reaches the end.
+            Assert.Equal(100, Ortam.Ui(() => AppCore.DownloadTab.ProgressBar.Value));
             Assert.Empty(Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "yavas"), "*.part"));
 
             // A stopped download stops every part; İndir starts it again.
