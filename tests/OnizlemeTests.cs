@@ -30,10 +30,13 @@ namespace belgeindir.Tests
                 AppCore.sekmeKapat();
                 Assert.Equal(n, AppCore.MainTabs.TabCount);
                 // A job started on a closing tab is cancelled and finished at once.
-                Islem p = new Islem("Dosya önizleme", "kapanan", 0, new Sekme { Name = "0" });
-                p.Basla();
-                Assert.False(p.bitirilmedi);
-                Assert.DoesNotContain(p, AppCore.JobList);
+                using (Sekme k = new Sekme { Name = "0" })
+                {
+                    Islem p = new Islem("Dosya önizleme", "kapanan", 0, k);
+                    p.Basla();
+                    Assert.False(p.bitirilmedi);
+                    Assert.DoesNotContain(p, AppCore.JobList);
+                }
             });
             Ayar.WriteSetting("ABilgiGetir", 1);
         }
