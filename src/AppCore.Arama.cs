@@ -31,7 +31,7 @@ namespace melsario
             Sekme s = new Sekme();
             s.Text = s.aranan = konu;
             s.Resim = s.ImageKey = "arama";
-            s.Tag = new AramaDurum { tur = turler[Math.Max(0, SearchBox.SelectedIndex)] };
+            s.Tag = new AramaDurum { tur = turler[Math.Max(0, FileTypeBox.SelectedIndex)] };
 
             Liste l = new Liste();
             l.tpOnce = s;

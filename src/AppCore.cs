@@ -48,30 +48,31 @@ namespace melsario
         public static Func<string, string, string> Giris = girisKutusu;
 
         public static ImageList resimler = new ImageList();
-        public static ToolTip ToolTipMain = new ToolTip(), ToolTipSecondary = new ToolTip();
+        public static ToolTip SearchToolTip = new ToolTip(), LibraryFolderToolTip = new ToolTip();
         public static NotifyIcon bildirim = new NotifyIcon();
-        public static Button ButtonOne = new Button(), ButtonTwo = new Button();
-        public static ComboBox SearchBox = new ComboBox();
+        public static Button SearchButton = new Button(), LibraryFolderButton = new Button();
+        public static ComboBox FileTypeBox = new ComboBox();
         public static TextBox SearchTextBox = new TextBox();
         public static Label StatusLabel = new Label();
         public static ProgressBar MainProgressBar = new ProgressBar();
         public static TabControl MainTabs = new TabControl();
         public static Sekme DownloadTab = new Sekme(), FileOpTab = new Sekme(), SettingsTab = new Sekme();
         public static ToolStrip MainToolStrip = new ToolStrip(), SecondaryToolStrip = new ToolStrip(), TertiaryToolStrip = new ToolStrip();
-        public static ToolStripButton MainButton1 = new ToolStripButton(), MainButton2 = new ToolStripButton(), MainButton3 = new ToolStripButton(),
-            MainButton4 = new ToolStripButton(), MainButton5 = new ToolStripButton(), MainButton6 = new ToolStripButton(), MainButton7 = new ToolStripButton();
-        public static ToolStripButton SideButton1 = new ToolStripButton(), SideButton2 = new ToolStripButton(), SideButton3 = new ToolStripButton(), SideButton4 = new ToolStripButton(),
-            SideButton5 = new ToolStripButton(), SideButton6 = new ToolStripButton(), SideButton7 = new ToolStripButton(), SideButton8 = new ToolStripButton();
-        public static ToolStripButton BottomButton1 = new ToolStripButton(), BottomButton2 = new ToolStripButton(), BottomButton3 = new ToolStripButton();
-        public static ToolStripLabel BottomLabel = new ToolStripLabel();
-        public static ToolStripMenuItem ContextButton1 = new ToolStripMenuItem(), ContextButton2 = new ToolStripMenuItem(), ContextButton3 = new ToolStripMenuItem(),
-            ContextButton4 = new ToolStripMenuItem(), ContextButton5 = new ToolStripMenuItem(), ContextButton6 = new ToolStripMenuItem(), ContextButton7 = new ToolStripMenuItem();
-        public static ToolStripMenuItem SideContextOneButton1 = new ToolStripMenuItem(), SideContextOneButton2 = new ToolStripMenuItem(), SideContextOneButton3 = new ToolStripMenuItem(),
-            SideContextOneButton4 = new ToolStripMenuItem(), SideContextOneButton5 = new ToolStripMenuItem(), SideContextOneButton6 = new ToolStripMenuItem(),
-            SideContextOneButton7 = new ToolStripMenuItem(), SideContextOneButton8 = new ToolStripMenuItem();
-        public static ToolStripMenuItem SideContextTwoButton1 = new ToolStripMenuItem(), SideContextTwoButton2 = new ToolStripMenuItem(), SideContextTwoButton3 = new ToolStripMenuItem(),
-            SideContextTwoButton4 = new ToolStripMenuItem(), SideContextTwoButton5 = new ToolStripMenuItem(), SideContextTwoButton6 = new ToolStripMenuItem(),
-            SideContextTwoButton7 = new ToolStripMenuItem(), SideContextTwoButton8 = new ToolStripMenuItem();
+        public static ToolStripButton DownloadButton = new ToolStripButton(), PauseButton = new ToolStripButton(), StopButton = new ToolStripButton(),
+            DeleteButton = new ToolStripButton(), PreviewButton = new ToolStripButton(), AddButton = new ToolStripButton(), CopyButton = new ToolStripButton();
+        public static ToolStripButton LibraryBackButton = new ToolStripButton(), LibraryForwardButton = new ToolStripButton(),
+            LibraryHomeButton = new ToolStripButton(), LibraryCopyButton = new ToolStripButton(), LibraryMoveButton = new ToolStripButton(),
+            LibraryDeleteButton = new ToolStripButton(), LibraryRenameButton = new ToolStripButton(), LibraryRefreshButton = new ToolStripButton();
+        public static ToolStripButton ImportButton = new ToolStripButton(), ExportButton = new ToolStripButton(), ResetButton = new ToolStripButton();
+        public static ToolStripLabel UnlimitedLabel = new ToolStripLabel();
+        public static ToolStripMenuItem DownloadMenuItem = new ToolStripMenuItem(), PauseMenuItem = new ToolStripMenuItem(), StopMenuItem = new ToolStripMenuItem(),
+            DeleteMenuItem = new ToolStripMenuItem(), PreviewMenuItem = new ToolStripMenuItem(), AddMenuItem = new ToolStripMenuItem(), CopyMenuItem = new ToolStripMenuItem();
+        public static ToolStripMenuItem FolderBackMenuItem = new ToolStripMenuItem(), FolderForwardMenuItem = new ToolStripMenuItem(), FolderHomeMenuItem = new ToolStripMenuItem(),
+            FolderCopyMenuItem = new ToolStripMenuItem(), FolderMoveMenuItem = new ToolStripMenuItem(), FolderDeleteMenuItem = new ToolStripMenuItem(),
+            FolderRenameMenuItem = new ToolStripMenuItem(), FolderRefreshMenuItem = new ToolStripMenuItem();
+        public static ToolStripMenuItem FileBackMenuItem = new ToolStripMenuItem(), FileForwardMenuItem = new ToolStripMenuItem(), FileHomeMenuItem = new ToolStripMenuItem(),
+            FileCopyMenuItem = new ToolStripMenuItem(), FileMoveMenuItem = new ToolStripMenuItem(), FileDeleteMenuItem = new ToolStripMenuItem(),
+            FileRenameMenuItem = new ToolStripMenuItem(), FileRefreshMenuItem = new ToolStripMenuItem();
         public static Liste DownloadList = new Liste(), LogList = new Liste(true), FolderList = new Liste(), FileList = new Liste();
         public static Ayarlar ayarlar = new Ayarlar();
         public static FileSystemWatcher FolderWatcher = new FileSystemWatcher(), ShadowFolderWatcher = new FileSystemWatcher(), ParentFolderWatcher = new FileSystemWatcher();

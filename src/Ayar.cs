@@ -86,7 +86,7 @@ namespace melsario
                 switch (_Ayar)
                 {
                     case "ATur":
-                        AppCore.SearchBox.SelectedIndex = Ayar.ReadInt(_Ayar);
+                        AppCore.FileTypeBox.SelectedIndex = Ayar.ReadInt(_Ayar);
                         break;
                     case "GDil":
                     case "GTBKucult":
@@ -98,7 +98,7 @@ namespace melsario
                     case "GKlasor":
                         // The button text is refreshed from the registry before the restart so
                         // that the new folder is shown.
-                        AppCore.ButtonTwo.Text = Ayar.okuString(_Ayar);
+                        AppCore.LibraryFolderButton.Text = Ayar.okuString(_Ayar);
                         AppCore.yenidenBaslat();
                         break;
                     case "PYuksekOncelik":

@@ -43,13 +43,13 @@ namespace melsario
                 // hover handlers are added again on every such call.
                 if (_Secenekler == null)
                 {
-                	AppCore.ButtonTwo.Cursor = Cursors.Hand;
-                    AppCore.ButtonTwo.Dock = DockStyle.Fill;
-                    AppCore.ButtonTwo.MouseEnter += (sender, e) => { AppCore.ButtonTwo.BackColor = AppCore.renk3; };
-                    AppCore.ButtonTwo.MouseLeave += (sender, e) => { AppCore.ButtonTwo.BackColor = AppCore.renk1; };
-                    AppCore.ayarla(AppCore.ButtonTwo);
-                    Controls.Add(AppCore.ButtonTwo, 2, _Satir);
-                    return AppCore.ButtonTwo;
+                    AppCore.LibraryFolderButton.Cursor = Cursors.Hand;
+                    AppCore.LibraryFolderButton.Dock = DockStyle.Fill;
+                    AppCore.LibraryFolderButton.MouseEnter += (sender, e) => { AppCore.LibraryFolderButton.BackColor = AppCore.renk3; };
+                    AppCore.LibraryFolderButton.MouseLeave += (sender, e) => { AppCore.LibraryFolderButton.BackColor = AppCore.renk1; };
+                    AppCore.ayarla(AppCore.LibraryFolderButton);
+                    Controls.Add(AppCore.LibraryFolderButton, 2, _Satir);
+                    return AppCore.LibraryFolderButton;
                 }
                 else if (_Secenekler.GetType().ToString().Contains("String"))
                 {

@@ -85,7 +85,7 @@ namespace melsario
 				catch{}
 				
 				Icon = AppCore.anaSimge;
-				AcceptButton = AppCore.ButtonOne;
+				AcceptButton = AppCore.SearchButton;
 
 				AppCore.bildirim.Icon = AppCore.anaSimge;
 				AppCore.bildirim.Text = AppCore.baslik;
@@ -125,70 +125,70 @@ namespace melsario
 				// horizontally.
 				Location = new Point((AppCore.ScreenArea.Width-Width) / 2, (AppCore.ScreenArea.Height-Height) / 2);
 				
-				AppCore.SearchBox.DropDownStyle = ComboBoxStyle.DropDownList;
-				AppCore.ButtonOne.Text = StringTranslator.Translate("Ara");
-				AppCore.ToolTipMain.SetToolTip(AppCore.ButtonOne, AppCore.ButtonOne.Text);
+				AppCore.FileTypeBox.DropDownStyle = ComboBoxStyle.DropDownList;
+				AppCore.SearchButton.Text = StringTranslator.Translate("Ara");
+				AppCore.SearchToolTip.SetToolTip(AppCore.SearchButton, AppCore.SearchButton.Text);
 				AppCore.DownloadTab.Text = StringTranslator.Translate("Giriş");
 				AppCore.FileOpTab.Text = StringTranslator.Translate("Kütüphane");
 				AppCore.SettingsTab.Text = StringTranslator.Translate("Ayarlar");
-				AppCore.MainButton1.ToolTipText = StringTranslator.Translate("İndir");
-				AppCore.MainButton1.Text = AppCore.MainButton1.ToolTipText;
-				AppCore.SetButtonText(AppCore.MainButton2, "Duraklat");
-				AppCore.SetButtonText(AppCore.MainButton3, "Durdur");
-				AppCore.SetButtonText(AppCore.MainButton4, "Sil");
-				AppCore.SetButtonText(AppCore.MainButton5, "Önizleme");
-				AppCore.MainButton6.ToolTipText = StringTranslator.Translate("Ekle");
-				AppCore.MainButton6.Text = AppCore.MainButton6.ToolTipText;
-				AppCore.SetButtonText(AppCore.MainButton7, "Kopyala");
-				AppCore.ContextButton1.Text = StringTranslator.Translate("İndir");
-				AppCore.ContextButton2.Text = StringTranslator.Translate("Duraklat");
-				AppCore.ContextButton3.Text = StringTranslator.Translate("Durdur");
-				AppCore.ContextButton4.Text = StringTranslator.Translate("Sil");
-				AppCore.ContextButton5.Text = StringTranslator.Translate("Önizleme");
-				AppCore.ContextButton6.Text = StringTranslator.Translate("Ekle");
-				AppCore.ContextButton7.Text = StringTranslator.Translate("Kopyala");
-				AppCore.SetButtonText(AppCore.SideButton1, "Geri");
-				AppCore.SetButtonText(AppCore.SideButton2, "İleri");
-				AppCore.SetButtonText(AppCore.SideButton3, "Giriş");
-				AppCore.SetButtonText(AppCore.SideButton4, "Kopyala");
-				AppCore.SetButtonText(AppCore.SideButton5, "Taşı");
-				AppCore.SetButtonText(AppCore.SideButton6, "Sil");
-				AppCore.SetButtonText(AppCore.SideButton7, "Adlandır");
-				AppCore.SetButtonText(AppCore.SideButton8, "Yenile");
-				AppCore.SideContextOneButton1.Text = StringTranslator.Translate("Geri");
-				AppCore.SideContextOneButton2.Text = StringTranslator.Translate("İleri");
-				AppCore.SideContextOneButton3.Text = StringTranslator.Translate("Giriş");
-				AppCore.SideContextOneButton4.Text = StringTranslator.Translate("Kopyala");
-				AppCore.SideContextOneButton5.Text = StringTranslator.Translate("Taşı");
-				AppCore.SideContextOneButton6.Text = StringTranslator.Translate("Sil");
-				AppCore.SideContextOneButton7.Text = StringTranslator.Translate("Adlandır");
-				AppCore.SideContextOneButton8.Text = StringTranslator.Translate("Yenile");
+				AppCore.DownloadButton.ToolTipText = StringTranslator.Translate("İndir");
+				AppCore.DownloadButton.Text = AppCore.DownloadButton.ToolTipText;
+				AppCore.SetButtonText(AppCore.PauseButton, "Duraklat");
+				AppCore.SetButtonText(AppCore.StopButton, "Durdur");
+				AppCore.SetButtonText(AppCore.DeleteButton, "Sil");
+				AppCore.SetButtonText(AppCore.PreviewButton, "Önizleme");
+				AppCore.AddButton.ToolTipText = StringTranslator.Translate("Ekle");
+				AppCore.AddButton.Text = AppCore.AddButton.ToolTipText;
+				AppCore.SetButtonText(AppCore.CopyButton, "Kopyala");
+				AppCore.DownloadMenuItem.Text = StringTranslator.Translate("İndir");
+				AppCore.PauseMenuItem.Text = StringTranslator.Translate("Duraklat");
+				AppCore.StopMenuItem.Text = StringTranslator.Translate("Durdur");
+				AppCore.DeleteMenuItem.Text = StringTranslator.Translate("Sil");
+				AppCore.PreviewMenuItem.Text = StringTranslator.Translate("Önizleme");
+				AppCore.AddMenuItem.Text = StringTranslator.Translate("Ekle");
+				AppCore.CopyMenuItem.Text = StringTranslator.Translate("Kopyala");
+				AppCore.SetButtonText(AppCore.LibraryBackButton, "Geri");
+				AppCore.SetButtonText(AppCore.LibraryForwardButton, "İleri");
+				AppCore.SetButtonText(AppCore.LibraryHomeButton, "Giriş");
+				AppCore.SetButtonText(AppCore.LibraryCopyButton, "Kopyala");
+				AppCore.SetButtonText(AppCore.LibraryMoveButton, "Taşı");
+				AppCore.SetButtonText(AppCore.LibraryDeleteButton, "Sil");
+				AppCore.SetButtonText(AppCore.LibraryRenameButton, "Adlandır");
+				AppCore.SetButtonText(AppCore.LibraryRefreshButton, "Yenile");
+				AppCore.FolderBackMenuItem.Text = StringTranslator.Translate("Geri");
+				AppCore.FolderForwardMenuItem.Text = StringTranslator.Translate("İleri");
+				AppCore.FolderHomeMenuItem.Text = StringTranslator.Translate("Giriş");
+				AppCore.FolderCopyMenuItem.Text = StringTranslator.Translate("Kopyala");
+				AppCore.FolderMoveMenuItem.Text = StringTranslator.Translate("Taşı");
+				AppCore.FolderDeleteMenuItem.Text = StringTranslator.Translate("Sil");
+				AppCore.FolderRenameMenuItem.Text = StringTranslator.Translate("Adlandır");
+				AppCore.FolderRefreshMenuItem.Text = StringTranslator.Translate("Yenile");
 				// The file-list context menu reuses the folder-list captions, so only one set of
 				// these items is translated.
-				AppCore.SideContextTwoButton1.Text = AppCore.SideContextOneButton1.Text;
-				AppCore.SideContextTwoButton2.Text = AppCore.SideContextOneButton2.Text;
-				AppCore.SideContextTwoButton3.Text = AppCore.SideContextOneButton3.Text;
-				AppCore.SideContextTwoButton4.Text = AppCore.SideContextOneButton4.Text;
-				AppCore.SideContextTwoButton5.Text = AppCore.SideContextOneButton5.Text;
-				AppCore.SideContextTwoButton6.Text = AppCore.SideContextOneButton6.Text;
-				AppCore.SideContextTwoButton7.Text = AppCore.SideContextOneButton7.Text;
-				AppCore.SideContextTwoButton8.Text = AppCore.SideContextOneButton8.Text;
-				AppCore.SetButtonText(AppCore.BottomButton1, "İçe Aktar");
-				AppCore.SetButtonText(AppCore.BottomButton2, "Dışa Aktar");
-				AppCore.SetButtonText(AppCore.BottomButton3, "Sıfırla");
+				AppCore.FileBackMenuItem.Text = AppCore.FolderBackMenuItem.Text;
+				AppCore.FileForwardMenuItem.Text = AppCore.FolderForwardMenuItem.Text;
+				AppCore.FileHomeMenuItem.Text = AppCore.FolderHomeMenuItem.Text;
+				AppCore.FileCopyMenuItem.Text = AppCore.FolderCopyMenuItem.Text;
+				AppCore.FileMoveMenuItem.Text = AppCore.FolderMoveMenuItem.Text;
+				AppCore.FileDeleteMenuItem.Text = AppCore.FolderDeleteMenuItem.Text;
+				AppCore.FileRenameMenuItem.Text = AppCore.FolderRenameMenuItem.Text;
+				AppCore.FileRefreshMenuItem.Text = AppCore.FolderRefreshMenuItem.Text;
+				AppCore.SetButtonText(AppCore.ImportButton, "İçe Aktar");
+				AppCore.SetButtonText(AppCore.ExportButton, "Dışa Aktar");
+				AppCore.SetButtonText(AppCore.ResetButton, "Sıfırla");
 				// Shown next to numeric settings: a value of 0 means unlimited.
-				AppCore.BottomLabel.Text = "(0: " + StringTranslator.Translate("Sınırsız") + ")";
+				AppCore.UnlimitedLabel.Text = "(0: " + StringTranslator.Translate("Sınırsız") + ")";
 				
 				AppCore.FolderList.ListViewItemSorter = new melsario.ListeC();
 				AppCore.FileList.ListViewItemSorter = new melsario.ListeC();
 				
 				foreach(string s in AppCore.turler)
 				{
-					AppCore.SearchBox.Items.Add(s);
+					AppCore.FileTypeBox.Items.Add(s);
 				}
 				
-				Controls.Add(AppCore.ButtonOne);
-				Controls.Add(AppCore.SearchBox);
+				Controls.Add(AppCore.SearchButton);
+				Controls.Add(AppCore.FileTypeBox);
 				Controls.Add(AppCore.MainTabs);
 				Controls.Add(AppCore.SearchTextBox);
 				Controls.Add(AppCore.StatusLabel);
@@ -205,71 +205,71 @@ namespace melsario
 				AppCore.MainToolStrip.Items.Add(AppCore.DownloadTab.ProgressBar);
 				AppCore.MainToolStrip.Items.Add(AppCore.tumunuSecButon(AppCore.DownloadList, true));
 				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton1);
+				AppCore.MainToolStrip.Items.Add(AppCore.DownloadButton);
 				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton2);
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton3);
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton4);
+				AppCore.MainToolStrip.Items.Add(AppCore.PauseButton);
+				AppCore.MainToolStrip.Items.Add(AppCore.StopButton);
+				AppCore.MainToolStrip.Items.Add(AppCore.DeleteButton);
 				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton5);
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton7);
+				AppCore.MainToolStrip.Items.Add(AppCore.PreviewButton);
+				AppCore.MainToolStrip.Items.Add(AppCore.CopyButton);
 				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.MainButton6);
+				AppCore.MainToolStrip.Items.Add(AppCore.AddButton);
 				AppCore.MainToolStrip.Items.Add(AppCore.hakkindaButon());
 				
 				AppCore.SecondaryToolStrip.Items.Add(AppCore.FileOpTab.ProgressBar);
 				AppCore.SecondaryToolStrip.Items.Add(AppCore.tumunuSecButon());
 				AppCore.SecondaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton1);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton2);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton8);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton3);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryBackButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryForwardButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryRefreshButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryHomeButton);
 				AppCore.SecondaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton4);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton5);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton6);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.SideButton7);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryCopyButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryMoveButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryDeleteButton);
+				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryRenameButton);
 				AppCore.SecondaryToolStrip.Items.Add(AppCore.hakkindaButon());
 
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton5);
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton7);
+				AppCore.DownloadList.cms.Items.Add(AppCore.PreviewMenuItem);
+				AppCore.DownloadList.cms.Items.Add(AppCore.CopyMenuItem);
 				AppCore.DownloadList.cms.Items.Add(new ToolStripSeparator());
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton1);
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton2);
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton3);
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton4);
+				AppCore.DownloadList.cms.Items.Add(AppCore.DownloadMenuItem);
+				AppCore.DownloadList.cms.Items.Add(AppCore.PauseMenuItem);
+				AppCore.DownloadList.cms.Items.Add(AppCore.StopMenuItem);
+				AppCore.DownloadList.cms.Items.Add(AppCore.DeleteMenuItem);
 				AppCore.DownloadList.cms.Items.Add(new ToolStripSeparator());
 				AppCore.DownloadList.cms.Items.Add(AppCore.tumunuSecButon(AppCore.DownloadList));
-				AppCore.DownloadList.cms.Items.Add(AppCore.ContextButton6);
+				AppCore.DownloadList.cms.Items.Add(AppCore.AddMenuItem);
 
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton4);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton5);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton6);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton7);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderCopyMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderMoveMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderDeleteMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderRenameMenuItem);
 				AppCore.FolderList.cms.Items.Add(new ToolStripSeparator());
 				AppCore.FolderList.cms.Items.Add(AppCore.tumunuSecButon(AppCore.FolderList));
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton1);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton2);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton8);
-				AppCore.FolderList.cms.Items.Add(AppCore.SideContextOneButton3);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderBackMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderForwardMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderRefreshMenuItem);
+				AppCore.FolderList.cms.Items.Add(AppCore.FolderHomeMenuItem);
 
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton4);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton5);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton6);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton7);
+				AppCore.FileList.cms.Items.Add(AppCore.FileCopyMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileMoveMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileDeleteMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileRenameMenuItem);
 				AppCore.FileList.cms.Items.Add(new ToolStripSeparator());
 				AppCore.FileList.cms.Items.Add(AppCore.tumunuSecButon(AppCore.FileList));
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton1);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton2);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton8);
-				AppCore.FileList.cms.Items.Add(AppCore.SideContextTwoButton3);
+				AppCore.FileList.cms.Items.Add(AppCore.FileBackMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileForwardMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileRefreshMenuItem);
+				AppCore.FileList.cms.Items.Add(AppCore.FileHomeMenuItem);
 				
 				AppCore.TertiaryToolStrip.Items.Add(AppCore.SettingsTab.ProgressBar);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton1);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton2);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomButton3);
+				AppCore.TertiaryToolStrip.Items.Add(AppCore.ImportButton);
+				AppCore.TertiaryToolStrip.Items.Add(AppCore.ExportButton);
+				AppCore.TertiaryToolStrip.Items.Add(AppCore.ResetButton);
 				AppCore.TertiaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.BottomLabel);
+				AppCore.TertiaryToolStrip.Items.Add(AppCore.UnlimitedLabel);
 				AppCore.TertiaryToolStrip.Items.Add(AppCore.hakkindaButon());
 
 				AppCore.DownloadTab.Controls.Add(AppCore.DownloadList);
@@ -302,32 +302,32 @@ namespace melsario
 				AppCore.FileList.Columns.Add(StringTranslator.Translate("Boyut"));
 				AppCore.FileList.Columns.Add(StringTranslator.Translate("Değiştirme Tarihi"));
 
-				AppCore.SearchBox.Width = AppCore.cbBoyut(AppCore.SearchBox);
-				AppCore.ButtonOne.Image = AppCore.resimler.Images["arama"];
+				AppCore.FileTypeBox.Width = AppCore.cbBoyut(AppCore.FileTypeBox);
+				AppCore.SearchButton.Image = AppCore.resimler.Images["arama"];
 				// AutoSize is switched off while the image and alignment are set, then back on, so
 				// the button is measured again with the image included.
-				AppCore.ButtonOne.AutoSize = false;
-				AppCore.ButtonOne.TextImageRelation = TextImageRelation.ImageBeforeText;
-				AppCore.ButtonOne.ImageAlign = ContentAlignment.MiddleCenter;
-				AppCore.ButtonOne.AutoSize = true;
-				AppCore.SearchBox.AutoSize = false;
+				AppCore.SearchButton.AutoSize = false;
+				AppCore.SearchButton.TextImageRelation = TextImageRelation.ImageBeforeText;
+				AppCore.SearchButton.ImageAlign = ContentAlignment.MiddleCenter;
+				AppCore.SearchButton.AutoSize = true;
+				AppCore.FileTypeBox.AutoSize = false;
 				AppCore.StatusLabel.AutoSize = false;
 				AppCore.MainProgressBar.AutoSize = false;
 				AppCore.SearchTextBox.AutoSize = false;
 				// The button, status label, progress bar and text box all share the combo box
 				// height so the top and bottom rows line up; their AutoSize is off above so these
 				// heights are not overridden.
-				AppCore.ButtonOne.Height = AppCore.SearchBox.Height;
-				AppCore.StatusLabel.Height = AppCore.SearchBox.Height;
-				AppCore.MainProgressBar.Height = AppCore.SearchBox.Height;
-				AppCore.SearchTextBox.Height = AppCore.SearchBox.Height;
-				AppCore.ButtonOne.Cursor = Cursors.Hand;
+				AppCore.SearchButton.Height = AppCore.FileTypeBox.Height;
+				AppCore.StatusLabel.Height = AppCore.FileTypeBox.Height;
+				AppCore.MainProgressBar.Height = AppCore.FileTypeBox.Height;
+				AppCore.SearchTextBox.Height = AppCore.FileTypeBox.Height;
+				AppCore.SearchButton.Cursor = Cursors.Hand;
 				AppCore.StatusLabel.Text = AppCore.alikoker;
 				AppCore.StatusLabel.TextAlign = ContentAlignment.MiddleLeft;
 				AppCore.ayarla(this);
-				AppCore.ayarla(AppCore.ButtonOne);
+				AppCore.ayarla(AppCore.SearchButton);
 				AppCore.ayarla(AppCore.SearchTextBox);
-				AppCore.ayarla(AppCore.SearchBox);
+				AppCore.ayarla(AppCore.FileTypeBox);
 				AppCore.ayarla(AppCore.DownloadList);
 				AppCore.ayarla(AppCore.LogList);
 				AppCore.ayarla(AppCore.ayarlar);
@@ -353,82 +353,82 @@ namespace melsario
 					AppCore.sekmeKapat();
 				};
 
-				AppCore.ButtonOne.Click += delegate
+				AppCore.SearchButton.Click += delegate
 				{
 					AppCore.Search();
 				};
 
-				AppCore.MainButton1.Click += delegate
+				AppCore.DownloadButton.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.basla);
 				};
 
-				AppCore.MainButton2.Click += delegate
+				AppCore.PauseButton.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.duraklat);
 				};
 				
-				AppCore.MainButton3.Click += delegate
+				AppCore.StopButton.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.durdur);
 				};
 
-				AppCore.MainButton4.Click += delegate
+				AppCore.DeleteButton.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.Delete);
 				};
 
-				AppCore.MainButton5.Click += delegate
+				AppCore.PreviewButton.Click += delegate
 				{
 					AppCore.onizleme(AppCore.DownloadTab, AppCore.DownloadList);
 				};
 
-				AppCore.MainButton6.Click += delegate
+				AppCore.AddButton.Click += delegate
 				{
 					AppCore.girisIndir(AppCore.GetClipboardText());
 				};
 
-				AppCore.MainButton7.Click += delegate
+				AppCore.CopyButton.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.kopyala);
 				};
 
-				AppCore.SideButton1.Click += delegate
+				AppCore.LibraryBackButton.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.geri);
 				};
 
-				AppCore.SideButton2.Click += delegate
+				AppCore.LibraryForwardButton.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.ileri);
 				};
 
-				AppCore.SideButton3.Click += delegate
+				AppCore.LibraryHomeButton.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.GKlasor);
 				};
 
-				AppCore.SideButton4.Click += delegate
+				AppCore.LibraryCopyButton.Click += delegate
 				{
 					AppCore.gorevler2(AppCore.gorev.kopyala);
 				};
 
-				AppCore.SideButton5.Click += delegate
+				AppCore.LibraryMoveButton.Click += delegate
 				{
 					AppCore.gorevler2(AppCore.gorev.tasi);
 				};
 
-				AppCore.SideButton6.Click += delegate
+				AppCore.LibraryDeleteButton.Click += delegate
 				{
 					AppCore.gorevler2(AppCore.gorev.Delete);
 				};
 
-				AppCore.SideButton7.Click += delegate
+				AppCore.LibraryRenameButton.Click += delegate
 				{
 					AppCore.gorevler2(AppCore.gorev.adlandir);
 				};
 
-				AppCore.SideButton8.Click += delegate
+				AppCore.LibraryRefreshButton.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.FolderWatcher.Path);
 				};
@@ -443,14 +443,14 @@ namespace melsario
 					AppCore.SearchTextBox.BackColor = AppCore.renk1;
 				};
 				
-				AppCore.ButtonOne.MouseEnter += delegate
+				AppCore.SearchButton.MouseEnter += delegate
 				{
-					AppCore.ButtonOne.BackColor = AppCore.renk3;
+					AppCore.SearchButton.BackColor = AppCore.renk3;
 				};
 				
-				AppCore.ButtonOne.MouseLeave += delegate
+				AppCore.SearchButton.MouseLeave += delegate
 				{
-					AppCore.ButtonOne.BackColor = AppCore.renk1;
+					AppCore.SearchButton.BackColor = AppCore.renk1;
 				};
 				
 				AppCore.StatusLabel.Click += delegate
@@ -460,7 +460,7 @@ namespace melsario
 					if(AppCore.StatusLabel.Text == AppCore.alikoker) Process.Start(AppCore.StatusLabel.Text);
 				};
 
-				AppCore.ContextButton1.Click += delegate
+				AppCore.DownloadMenuItem.Click += delegate
 				{
 					// The context-menu version acts on the right-click target (sag); the trailing
 					// true selects that mode, unlike the toolbar version, which acts on the
@@ -468,32 +468,32 @@ namespace melsario
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.basla, AppCore.DownloadList.sag, true);
 				};
 
-				AppCore.ContextButton2.Click += delegate
+				AppCore.PauseMenuItem.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.duraklat, AppCore.DownloadList.sag, true);
 				};
 
-				AppCore.ContextButton3.Click += delegate
+				AppCore.StopMenuItem.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.durdur, AppCore.DownloadList.sag, true);
 				};
 
-				AppCore.ContextButton4.Click += delegate
+				AppCore.DeleteMenuItem.Click += delegate
 				{
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.Delete, AppCore.DownloadList.sag, true);
 				};
 
-				AppCore.ContextButton5.Click += delegate
+				AppCore.PreviewMenuItem.Click += delegate
 				{
 					AppCore.onizleme(AppCore.DownloadTab, AppCore.DownloadList.sag);
 				};
 
-				AppCore.ContextButton6.Click += delegate
+				AppCore.AddMenuItem.Click += delegate
 				{
 					AppCore.girisIndir();
 				};
 
-				AppCore.ContextButton7.Click += delegate
+				AppCore.CopyMenuItem.Click += delegate
 				{
 					// panoYaz is called first, before the copy task on the right-clicked item
 					// runs.
@@ -501,22 +501,22 @@ namespace melsario
 					AppCore.gorevler(AppCore.DownloadList, AppCore.gorev.kopyala, AppCore.DownloadList.sag, true);
 				};
 
-				AppCore.SideContextOneButton1.Click += delegate
+				AppCore.FolderBackMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.geri);
 				};
 
-				AppCore.SideContextOneButton2.Click += delegate
+				AppCore.FolderForwardMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.ileri);
 				};
 
-				AppCore.SideContextOneButton3.Click += delegate
+				AppCore.FolderHomeMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.GKlasor);
 				};
 
-				AppCore.SideContextOneButton4.Click += delegate
+				AppCore.FolderCopyMenuItem.Click += delegate
 				{
 					// The destination folder is asked for when the menu item is clicked, before
 					// the operation starts; delete and rename pass null because they need no
@@ -524,77 +524,77 @@ namespace melsario
 					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.kopyala, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 
-				AppCore.SideContextOneButton5.Click += delegate
+				AppCore.FolderMoveMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.tasi, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 				
-				AppCore.SideContextOneButton6.Click += delegate
+				AppCore.FolderDeleteMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.Delete, AppCore.FolderList.sag, true, null);
 				};
 				
-				AppCore.SideContextOneButton7.Click += delegate
+				AppCore.FolderRenameMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.adlandir, AppCore.FolderList.sag, true, null);
 				};
 
-				AppCore.SideContextOneButton8.Click += delegate
+				AppCore.FolderRefreshMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.FolderWatcher.Path);
 				};
 				
-				AppCore.SideContextTwoButton1.Click += delegate
+				AppCore.FileBackMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.geri);
 				};
 
-				AppCore.SideContextTwoButton2.Click += delegate
+				AppCore.FileForwardMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.ileri);
 				};
 
-				AppCore.SideContextTwoButton3.Click += delegate
+				AppCore.FileHomeMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.GKlasor);
 				};
 
-				AppCore.SideContextTwoButton4.Click += delegate
+				AppCore.FileCopyMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.kopyala, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 
-				AppCore.SideContextTwoButton5.Click += delegate
+				AppCore.FileMoveMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.tasi, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 				
-				AppCore.SideContextTwoButton6.Click += delegate
+				AppCore.FileDeleteMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.Delete, AppCore.FileList.sag, true, null);
 				};
 				
-				AppCore.SideContextTwoButton7.Click += delegate
+				AppCore.FileRenameMenuItem.Click += delegate
 				{
 					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.adlandir, AppCore.FileList.sag, true, null);
 				};
 
-				AppCore.SideContextTwoButton8.Click += delegate
+				AppCore.FileRefreshMenuItem.Click += delegate
 				{
 					AppCore.klasorAc(AppCore.FolderWatcher.Path);
 				};
 
-				AppCore.BottomButton1.Click += delegate
+				AppCore.ImportButton.Click += delegate
 				{
 					AppCore.ayarIc();
 				};
 
-				AppCore.BottomButton2.Click += delegate
+				AppCore.ExportButton.Click += delegate
 				{
 					AppCore.ayarDis();
 				};
 
-				AppCore.BottomButton3.Click += delegate
+				AppCore.ResetButton.Click += delegate
 				{
 					AppCore.ayarSifirla();
 				};
@@ -639,52 +639,52 @@ namespace melsario
 				AppCore.SecondaryToolStrip.ImageList = AppCore.resimler;
 				AppCore.TertiaryToolStrip.ImageList = AppCore.resimler;
 				
-				AppCore.MainButton1.ImageKey = "indir";
-				AppCore.MainButton2.ImageKey = "duraklat";
-				AppCore.MainButton3.ImageKey = "durdur";
-				AppCore.MainButton4.ImageKey = "sil";
-				AppCore.MainButton5.ImageKey = "onizleme";
-				AppCore.MainButton6.ImageKey = "ekle";
-				AppCore.MainButton7.ImageKey = "kopyala";
+				AppCore.DownloadButton.ImageKey = "indir";
+				AppCore.PauseButton.ImageKey = "duraklat";
+				AppCore.StopButton.ImageKey = "durdur";
+				AppCore.DeleteButton.ImageKey = "sil";
+				AppCore.PreviewButton.ImageKey = "onizleme";
+				AppCore.AddButton.ImageKey = "ekle";
+				AppCore.CopyButton.ImageKey = "kopyala";
 				
-				AppCore.ContextButton1.ImageKey = "indir";
-				AppCore.ContextButton2.ImageKey = "duraklat";
-				AppCore.ContextButton3.ImageKey = "durdur";
-				AppCore.ContextButton4.ImageKey = "sil";
-				AppCore.ContextButton5.ImageKey = "onizleme";
-				AppCore.ContextButton6.ImageKey = "ekle";
-				AppCore.ContextButton7.ImageKey = "kopyala";
+				AppCore.DownloadMenuItem.ImageKey = "indir";
+				AppCore.PauseMenuItem.ImageKey = "duraklat";
+				AppCore.StopMenuItem.ImageKey = "durdur";
+				AppCore.DeleteMenuItem.ImageKey = "sil";
+				AppCore.PreviewMenuItem.ImageKey = "onizleme";
+				AppCore.AddMenuItem.ImageKey = "ekle";
+				AppCore.CopyMenuItem.ImageKey = "kopyala";
 				
-				AppCore.SideButton1.ImageKey = "geri";
-				AppCore.SideButton2.ImageKey = "ileri";
-				AppCore.SideButton3.ImageKey = "girisklasor";
-				AppCore.SideButton4.ImageKey = "kopyala";
-				AppCore.SideButton5.ImageKey = "tasi";
-				AppCore.SideButton6.ImageKey = "sil";
-				AppCore.SideButton7.ImageKey = "adlandir";
-				AppCore.SideButton8.ImageKey = "yenile";
+				AppCore.LibraryBackButton.ImageKey = "geri";
+				AppCore.LibraryForwardButton.ImageKey = "ileri";
+				AppCore.LibraryHomeButton.ImageKey = "girisklasor";
+				AppCore.LibraryCopyButton.ImageKey = "kopyala";
+				AppCore.LibraryMoveButton.ImageKey = "tasi";
+				AppCore.LibraryDeleteButton.ImageKey = "sil";
+				AppCore.LibraryRenameButton.ImageKey = "adlandir";
+				AppCore.LibraryRefreshButton.ImageKey = "yenile";
 				
-				AppCore.SideContextOneButton1.ImageKey = "geri";
-				AppCore.SideContextOneButton2.ImageKey = "ileri";
-				AppCore.SideContextOneButton3.ImageKey = "girisklasor";
-				AppCore.SideContextOneButton4.ImageKey = "kopyala";
-				AppCore.SideContextOneButton5.ImageKey = "tasi";
-				AppCore.SideContextOneButton6.ImageKey = "sil";
-				AppCore.SideContextOneButton7.ImageKey = "adlandir";
-				AppCore.SideContextOneButton8.ImageKey = "yenile";
+				AppCore.FolderBackMenuItem.ImageKey = "geri";
+				AppCore.FolderForwardMenuItem.ImageKey = "ileri";
+				AppCore.FolderHomeMenuItem.ImageKey = "girisklasor";
+				AppCore.FolderCopyMenuItem.ImageKey = "kopyala";
+				AppCore.FolderMoveMenuItem.ImageKey = "tasi";
+				AppCore.FolderDeleteMenuItem.ImageKey = "sil";
+				AppCore.FolderRenameMenuItem.ImageKey = "adlandir";
+				AppCore.FolderRefreshMenuItem.ImageKey = "yenile";
 
-				AppCore.SideContextTwoButton1.ImageKey = "geri";
-				AppCore.SideContextTwoButton2.ImageKey = "ileri";
-				AppCore.SideContextTwoButton3.ImageKey = "girisklasor";
-				AppCore.SideContextTwoButton4.ImageKey = "kopyala";
-				AppCore.SideContextTwoButton5.ImageKey = "tasi";
-				AppCore.SideContextTwoButton6.ImageKey = "sil";
-				AppCore.SideContextTwoButton7.ImageKey = "adlandir";
-				AppCore.SideContextTwoButton8.ImageKey = "yenile";
+				AppCore.FileBackMenuItem.ImageKey = "geri";
+				AppCore.FileForwardMenuItem.ImageKey = "ileri";
+				AppCore.FileHomeMenuItem.ImageKey = "girisklasor";
+				AppCore.FileCopyMenuItem.ImageKey = "kopyala";
+				AppCore.FileMoveMenuItem.ImageKey = "tasi";
+				AppCore.FileDeleteMenuItem.ImageKey = "sil";
+				AppCore.FileRenameMenuItem.ImageKey = "adlandir";
+				AppCore.FileRefreshMenuItem.ImageKey = "yenile";
 
-				AppCore.BottomButton1.ImageKey = "iceaktar";
-				AppCore.BottomButton2.ImageKey = "disaaktar";
-				AppCore.BottomButton3.ImageKey = "sifirla";
+				AppCore.ImportButton.ImageKey = "iceaktar";
+				AppCore.ExportButton.ImageKey = "disaaktar";
+				AppCore.ResetButton.ImageKey = "sifirla";
 				
 				TaskbarProgress.ayarla();
 
@@ -1606,7 +1606,7 @@ namespace melsario
 		{
 			try
 			{
-				AppCore.MainTabs.Location = new Point(5, AppCore.ButtonOne.Height + 10);
+				AppCore.MainTabs.Location = new Point(5, AppCore.SearchButton.Height + 10);
 			}
 
 			catch{}
@@ -1622,7 +1622,7 @@ namespace melsario
 			{
 				// Tab height is the client height minus the top row, the status row and 20 px of
 				// gaps; for example 561 - 23 - 23 - 20 = 495.
-				AppCore.MainTabs.Height = AppCore.MainTabs.Parent.ClientSize.Height - AppCore.ButtonOne.Height - AppCore.StatusLabel.Height - 20;
+				AppCore.MainTabs.Height = AppCore.MainTabs.Parent.ClientSize.Height - AppCore.SearchButton.Height - AppCore.StatusLabel.Height - 20;
 			}
 
 			catch{}
@@ -1645,14 +1645,14 @@ namespace melsario
 
 			try
 			{
-				AppCore.ButtonOne.Location = new Point(AppCore.ButtonOne.Parent.ClientSize.Width - AppCore.ButtonOne.Width - 5, 5);
+				AppCore.SearchButton.Location = new Point(AppCore.SearchButton.Parent.ClientSize.Width - AppCore.SearchButton.Width - 5, 5);
 			}
 
 			catch{}
 
 			try
 			{
-				AppCore.SearchBox.Location = new Point(AppCore.ButtonOne.Location.X - AppCore.SearchBox.Width - 5, 5);
+				AppCore.FileTypeBox.Location = new Point(AppCore.SearchButton.Location.X - AppCore.FileTypeBox.Width - 5, 5);
 			}
 
 			catch{}
@@ -1675,7 +1675,7 @@ namespace melsario
 			{
 				// The search box takes the width left after the button, the combo box and 20 px of
 				// margins.
-				AppCore.SearchTextBox.Width = AppCore.SearchTextBox.Parent.ClientSize.Width - AppCore.ButtonOne.Width - AppCore.SearchBox.Width - 20;
+				AppCore.SearchTextBox.Width = AppCore.SearchTextBox.Parent.ClientSize.Width - AppCore.SearchButton.Width - AppCore.FileTypeBox.Width - 20;
 			}
 
 			catch{}
@@ -1835,7 +1835,7 @@ namespace melsario
 
 			public void ShowLibraryTooltip(object sender, EventArgs e)
 			{
-				AppCore.ToolTipSecondary.SetToolTip(Editor, Editor.Text);
+				AppCore.LibraryFolderToolTip.SetToolTip(Editor, Editor.Text);
 			}
 
 			public void SaveLibraryFolder(object sender, EventArgs e)

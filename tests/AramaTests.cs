@@ -19,8 +19,8 @@ namespace belgeindir.Tests
             Ortam.Ui(() =>
             {
                 AppCore.SearchTextBox.Text = konu;
-                AppCore.SearchBox.SelectedIndex = Array.IndexOf(AppCore.turler, tur);
-                AppCore.ButtonOne.PerformClick();
+                AppCore.FileTypeBox.SelectedIndex = Array.IndexOf(AppCore.turler, tur);
+                AppCore.SearchButton.PerformClick();
             });
             Ortam.Bekle(() => AppCore.MainTabs.TabCount == n + 1);
             return Ortam.Ui(() => (Liste)((Sekme)AppCore.MainTabs.TabPages[n]).Content);

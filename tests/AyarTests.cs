@@ -23,7 +23,7 @@ namespace belgeindir.Tests
             Ortam.Ui(() =>
             {
                 ((ComboBox)Satir("Varsayılan dosya türü")).SelectedIndex = Array.IndexOf(AppCore.turler, "doc");
-                Assert.Equal("doc", AppCore.SearchBox.Text);
+                Assert.Equal("doc", AppCore.FileTypeBox.Text);
                 ((ComboBox)Satir("Araç çubuğunda etiketleri gizle")).SelectedIndex = 0;
             });
             Assert.Equal("" + Array.IndexOf(AppCore.turler, "doc"), Registry.GetValue(AppCore.anahtar, "ATur", null));
@@ -56,7 +56,7 @@ namespace belgeindir.Tests
             AppCore.ayarYaz(dosya);
             try
             {
-                Ortam.Ui(() => AppCore.BottomButton3.PerformClick());
+                Ortam.Ui(() => AppCore.ResetButton.PerformClick());
                 Assert.Null(Registry.GetValue(AppCore.anahtar, "GKlasor", null));
                 Assert.True(Ortam.MesajVar("Ayarlar sıfırlandı"));
                 Assert.True(Ortam.MesajVar("Değişiklerin geçerli olması için uygulamayı yeniden başlatmak istiyor musunuz?"));

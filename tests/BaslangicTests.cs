@@ -17,7 +17,7 @@ namespace belgeindir.Tests
             {
                 Assert.Equal(new[] { "Giriş", "Kütüphane", "Ayarlar" }, AppCore.MainTabs.TabPages.Cast<TabPage>().Take(3).Select(t => t.Text));
                 Assert.Equal(34, Enumerable.Range(0, AppCore.ayarlar.RowCount).Count(r => AppCore.ayarlar.GetControlFromPosition(2, r) != null));
-                Assert.Equal(Ortam.Kutuphane, AppCore.ButtonTwo.Text);
+                Assert.Equal(Ortam.Kutuphane, AppCore.LibraryFolderButton.Text);
                 Assert.NotNull(AppCore.lviGetir(AppCore.FolderList, "alt"));
                 Assert.Null(AppCore.lviGetir(AppCore.FileList, "program.exe"));
                 Assert.Equal("5 B", AppCore.lviGetir(AppCore.FileList, "belge.pdf").SubItems[3].Text);

@@ -96,14 +96,14 @@ namespace belgeindir.Tests
             Ortam.Ui(() => AppCore.indir("yavas", new ListViewItem(adres)));
             ListViewItem d = Satir(adres);
             Ortam.Bekle(() => d.SubItems[4].Text.StartsWith("%"));
-            Ortam.Ui(() => { AppCore.DownloadList.Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = i == d); AppCore.MainButton2.PerformClick(); });
+            Ortam.Ui(() => { AppCore.DownloadList.Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = i == d); AppCore.PauseButton.PerformClick(); });
             Assert.Equal("Duraklatıldı", Ortam.Ui(() => d.SubItems[4].Text));
             Thread.Sleep(1000);
             long boyut = Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "yavas"), "*.part").Sum(f => new FileInfo(f).Length);
             Thread.Sleep(1000);
             Assert.Equal(boyut, Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "yavas"), "*.part").Sum(f => new FileInfo(f).Length));
 
-            Ortam.Ui(() => AppCore.MainButton1.PerformClick());
+            Ortam.Ui(() => AppCore.DownloadButton.PerformClick());
             Ortam.Bekle(() => d.Tag != null, 60000);
             AyniMi("ekonomi-kitabi.pdf", d);
             // The resumed download was counted once, so the tab's bar reaches the end.
@@ -114,13 +114,13 @@ namespace belgeindir.Tests
             Ortam.Ui(() => AppCore.indir("durdur", new ListViewItem(adres)));
             d = Satir(adres);
             Ortam.Bekle(() => d.SubItems[4].Text.StartsWith("%"));
-            Ortam.Ui(() => { AppCore.DownloadList.Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = i == d); AppCore.MainButton3.PerformClick(); });
+            Ortam.Ui(() => { AppCore.DownloadList.Items.Cast<ListViewItem>().ToList().ForEach(i => i.Checked = i == d); AppCore.StopButton.PerformClick(); });
             Assert.Equal("İptal edildi", Ortam.Ui(() => d.SubItems[4].Text));
             Thread.Sleep(500);
             boyut = Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "durdur"), "*.part").Sum(f => new FileInfo(f).Length);
             Thread.Sleep(1000);
             Assert.Equal(boyut, Directory.GetFiles(Path.Combine(Ortam.Kutuphane, "durdur"), "*.part").Sum(f => new FileInfo(f).Length));
-            Ortam.Ui(() => AppCore.MainButton1.PerformClick());
+            Ortam.Ui(() => AppCore.DownloadButton.PerformClick());
             Ortam.Bekle(() => d.Tag != null, 60000);
             AyniMi("ekonomi-kitabi.pdf", d);
         }
@@ -132,7 +132,7 @@ namespace belgeindir.Tests
             AppCore.girisIndir("abc");
             Assert.True(Ortam.MesajVar("Lütfen geçerli bir giriş yapın"));
             Ortam.Girisler.Enqueue(Adres("ekonomi-sunumu.ppt"));
-            Ortam.Ui(() => AppCore.MainButton6.PerformClick());
+            Ortam.Ui(() => AppCore.AddButton.PerformClick());
             Ortam.Bekle(() => AppCore.DownloadList.Items.Cast<ListViewItem>().Any(i => i.Text == Adres("ekonomi-sunumu.ppt") && i.Tag != null));
         }
 
@@ -142,7 +142,7 @@ namespace belgeindir.Tests
             Ortam.Ui(() =>
             {
                 foreach (ListViewItem i in AppCore.DownloadList.Items) i.Checked = false;
-                AppCore.MainButton4.PerformClick();
+                AppCore.DeleteButton.PerformClick();
             });
             Assert.True(Ortam.MesajVar("Lütfen seçim yapın"));
         }
