@@ -75,7 +75,7 @@ namespace melsario
             FileRenameMenuItem = new ToolStripMenuItem(), FileRefreshMenuItem = new ToolStripMenuItem();
         public static Liste DownloadList = new Liste(), LogList = new Liste(true), FolderList = new Liste(), FileList = new Liste();
         public static Ayarlar ayarlar = new Ayarlar();
-        public static FileSystemWatcher FolderWatcher = new FileSystemWatcher(), ShadowFolderWatcher = new FileSystemWatcher(), ParentFolderWatcher = new FileSystemWatcher();
+        public static FileSystemWatcher FolderWatcher = new FileSystemWatcher(), SubfolderWatcher = new FileSystemWatcher(), ParentFolderWatcher = new FileSystemWatcher();
         public static Islem bwKlasor = new Islem("Klasör listeleme", "", 0, FileOpTab);
 
         static List<string> gecmis = new List<string>();
@@ -445,7 +445,7 @@ namespace melsario
                         gecmisSira++;
                     }
                     FolderWatcher.Path = tam;
-                    ShadowFolderWatcher.Path = tam;
+                    SubfolderWatcher.Path = tam;
                     ParentFolderWatcher.EnableRaisingEvents = false;
                     DirectoryInfo ust = Directory.GetParent(tam);
                     if (ust != null)

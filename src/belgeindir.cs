@@ -1085,38 +1085,38 @@ namespace melsario
 				Ayar.ApplySetting("PYuksekOncelik");
 				
 				AppCore.FolderWatcher.IncludeSubdirectories = false;
-				AppCore.FolderWatcher.Changed += new FileSystemEventHandler(fsw1_Changed);
-				AppCore.FolderWatcher.Created += new FileSystemEventHandler(fsw1_Created);
-				AppCore.FolderWatcher.Deleted += new FileSystemEventHandler(fsw1_Deleted);
-				AppCore.FolderWatcher.Renamed += new RenamedEventHandler(fsw1_Renamed);
-				// The file watcher only reports file-name changes and the folder watcher below
-				// only reports directory-name changes, so each handler set updates only its own
+				AppCore.FolderWatcher.Changed += new FileSystemEventHandler(FolderWatcher_Changed);
+				AppCore.FolderWatcher.Created += new FileSystemEventHandler(FolderWatcher_Created);
+				AppCore.FolderWatcher.Deleted += new FileSystemEventHandler(FolderWatcher_Deleted);
+				AppCore.FolderWatcher.Renamed += new RenamedEventHandler(FolderWatcher_Renamed);
+				// The folder watcher only reports file-name changes and the subfolder watcher
+				// below only reports directory-name changes, so each handler set updates only its own
 				// list.
 				AppCore.FolderWatcher.NotifyFilter = NotifyFilters.FileName;
 
-				AppCore.ShadowFolderWatcher.IncludeSubdirectories = false;
-				AppCore.ShadowFolderWatcher.Changed += new FileSystemEventHandler(fsw2_Changed);
-				AppCore.ShadowFolderWatcher.Created += new FileSystemEventHandler(fsw2_Created);
-				AppCore.ShadowFolderWatcher.Deleted += new FileSystemEventHandler(fsw2_Deleted);
-				AppCore.ShadowFolderWatcher.Renamed += new RenamedEventHandler(fsw2_Renamed);
-				AppCore.ShadowFolderWatcher.NotifyFilter = NotifyFilters.DirectoryName;
+				AppCore.SubfolderWatcher.IncludeSubdirectories = false;
+				AppCore.SubfolderWatcher.Changed += new FileSystemEventHandler(SubfolderWatcher_Changed);
+				AppCore.SubfolderWatcher.Created += new FileSystemEventHandler(SubfolderWatcher_Created);
+				AppCore.SubfolderWatcher.Deleted += new FileSystemEventHandler(SubfolderWatcher_Deleted);
+				AppCore.SubfolderWatcher.Renamed += new RenamedEventHandler(SubfolderWatcher_Renamed);
+				AppCore.SubfolderWatcher.NotifyFilter = NotifyFilters.DirectoryName;
 
 				AppCore.ParentFolderWatcher.IncludeSubdirectories = false;
-				AppCore.ParentFolderWatcher.Changed += new FileSystemEventHandler(fsw3_Changed);
+				AppCore.ParentFolderWatcher.Changed += new FileSystemEventHandler(ParentFolderWatcher_Changed);
 				// Every kind of change in the parent folder goes to the same handler; it only
 				// checks whether the currently shown folder still exists.
-				AppCore.ParentFolderWatcher.Created += new FileSystemEventHandler(fsw3_Changed);
-				AppCore.ParentFolderWatcher.Deleted += new FileSystemEventHandler(fsw3_Changed);
-				AppCore.ParentFolderWatcher.Renamed += new RenamedEventHandler(fsw3_Changed);
+				AppCore.ParentFolderWatcher.Created += new FileSystemEventHandler(ParentFolderWatcher_Changed);
+				AppCore.ParentFolderWatcher.Deleted += new FileSystemEventHandler(ParentFolderWatcher_Changed);
+				AppCore.ParentFolderWatcher.Renamed += new RenamedEventHandler(ParentFolderWatcher_Changed);
 				AppCore.ParentFolderWatcher.NotifyFilter = NotifyFilters.DirectoryName;
 				
 				try
 				{
 					// Triples the default internal buffer so bursts of changes in a busy download
-					// folder are less likely to overflow and drop events; the folder watcher then
+					// folder are less likely to overflow and drop events; the subfolder watcher then
 					// gets the same size, and a rejected size leaves both at their defaults.
 					AppCore.FolderWatcher.InternalBufferSize *= 3;
-					AppCore.ShadowFolderWatcher.InternalBufferSize = AppCore.FolderWatcher.InternalBufferSize;
+					AppCore.SubfolderWatcher.InternalBufferSize = AppCore.FolderWatcher.InternalBufferSize;
 				}
 
 				catch{}
@@ -1132,7 +1132,7 @@ namespace melsario
 						// during the rescan are ignored instead of adding duplicate rows; they are
 						// switched back on only after both lists are filled.
 						AppCore.FolderWatcher.EnableRaisingEvents = false;
-						AppCore.ShadowFolderWatcher.EnableRaisingEvents = false;
+						AppCore.SubfolderWatcher.EnableRaisingEvents = false;
 						AppCore.FolderList.Items.Clear();
 						AppCore.FileList.Items.Clear();
 						AppCore.FolderList.st.Clear();
@@ -1195,7 +1195,7 @@ namespace melsario
 						// leaves both watchers disabled, so no file events are processed until a
 						// later rescan succeeds.
 						AppCore.FolderWatcher.EnableRaisingEvents = true;
-						AppCore.ShadowFolderWatcher.EnableRaisingEvents = true;
+						AppCore.SubfolderWatcher.EnableRaisingEvents = true;
 					}
 					
 					catch{}
@@ -1236,8 +1236,8 @@ namespace melsario
 				AppCore.FolderWatcher.EnableRaisingEvents = false;
 				AppCore.FolderWatcher.Dispose();
 
-				AppCore.ShadowFolderWatcher.EnableRaisingEvents = false;
-				AppCore.ShadowFolderWatcher.Dispose();
+				AppCore.SubfolderWatcher.EnableRaisingEvents = false;
+				AppCore.SubfolderWatcher.Dispose();
 				
 				AppCore.ParentFolderWatcher.EnableRaisingEvents = false;
 				AppCore.ParentFolderWatcher.Dispose();
@@ -1389,7 +1389,7 @@ namespace melsario
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 		
-		public void fsw1_Changed(object sender, System.IO.FileSystemEventArgs e)
+		public void FolderWatcher_Changed(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
@@ -1424,7 +1424,7 @@ namespace melsario
 			catch{}
 		}
 		
-		public void fsw1_Created(object sender, System.IO.FileSystemEventArgs e)
+		public void FolderWatcher_Created(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
@@ -1440,7 +1440,7 @@ namespace melsario
 			catch{}
 		}
 
-		public void fsw1_Deleted(object sender, System.IO.FileSystemEventArgs e)
+		public void FolderWatcher_Deleted(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
@@ -1455,7 +1455,7 @@ namespace melsario
 			catch{}
 		}
 
-		public void fsw1_Renamed(object sender, System.IO.RenamedEventArgs e)
+		public void FolderWatcher_Renamed(object sender, RenamedEventArgs e)
 		{
 			try
 			{
@@ -1499,11 +1499,11 @@ namespace melsario
 			catch{}
 		}
 
-		public void fsw2_Changed(object sender, System.IO.FileSystemEventArgs e)
+		public void SubfolderWatcher_Changed(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
-				if(AppCore.ShadowFolderWatcher.EnableRaisingEvents && e.ChangeType == WatcherChangeTypes.Changed)
+				if(AppCore.SubfolderWatcher.EnableRaisingEvents && e.ChangeType == WatcherChangeTypes.Changed)
 				{
 					ListViewItem lvi = AppCore.lviGetir(AppCore.FolderList, e.Name);
 					string ct = "";
@@ -1528,11 +1528,11 @@ namespace melsario
 			catch{}
 		}
 
-		public void fsw2_Created(object sender, System.IO.FileSystemEventArgs e)
+		public void SubfolderWatcher_Created(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
-				if(AppCore.ShadowFolderWatcher.EnableRaisingEvents)
+				if(AppCore.SubfolderWatcher.EnableRaisingEvents)
 				{
 					AppCore.FolderList.Items.Add(AppCore.CreateFolderItem(e.Name, e.FullPath));
 					AppCore.FolderList.Sort();
@@ -1542,11 +1542,11 @@ namespace melsario
 			catch{}
 		}
 
-		public void fsw2_Deleted(object sender, System.IO.FileSystemEventArgs e)
+		public void SubfolderWatcher_Deleted(object sender, FileSystemEventArgs e)
 		{
 			try
 			{
-				if(AppCore.ShadowFolderWatcher.EnableRaisingEvents)
+				if(AppCore.SubfolderWatcher.EnableRaisingEvents)
 				{
 					ListViewItem lvi = AppCore.lviGetir(AppCore.FolderList, e.Name);
 
@@ -1557,11 +1557,11 @@ namespace melsario
 			catch{}
 		}
 		
-		public void fsw2_Renamed(object sender, System.IO.RenamedEventArgs e)
+		public void SubfolderWatcher_Renamed(object sender, RenamedEventArgs e)
 		{
 			try
 			{
-				if(AppCore.ShadowFolderWatcher.EnableRaisingEvents)
+				if(AppCore.SubfolderWatcher.EnableRaisingEvents)
 				{
 					ListViewItem lvi = AppCore.lviGetir(AppCore.FolderList, e.OldName);
 
@@ -1586,7 +1586,7 @@ namespace melsario
 			catch{}
 		}
 		
-		public void fsw3_Changed(object sender, System.IO.FileSystemEventArgs e)
+		public void ParentFolderWatcher_Changed(object sender, FileSystemEventArgs e)
 		{
 			try
 			{

@@ -47,7 +47,7 @@ namespace melsario
             SmallImageList = AppCore.resimler;
 
             ItemChecked += lv_ItemChecked;
-            ItemSelectionChanged += lv_ItemSelectionChanged1;
+            ItemSelectionChanged += lv_ItemSelectionChanged;
             MouseClick += lv_MouseClick;
             MouseDoubleClick += lv_MouseDoubleClick;
             KeyDown += lv_KeyDown;
@@ -60,7 +60,7 @@ namespace melsario
         {
             Ayarla();
 
-            ItemSelectionChanged += lv_ItemSelectionChanged2;
+            ItemSelectionChanged += lv_ItemSelectionBlocked;
         }
 
         private void Ayarla()
@@ -123,7 +123,7 @@ namespace melsario
         }
 
         /// <summary>
-        /// Checking an item selects it and unchecking deselects it. lv_ItemSelectionChanged1
+        /// Checking an item selects it and unchecking deselects it. lv_ItemSelectionChanged
         /// mirrors this, so each guard avoids setting an unchanged value.
         /// </summary>
         public void lv_ItemChecked(Object sender, ItemCheckedEventArgs e)
@@ -138,7 +138,7 @@ namespace melsario
             }
         }
 
-        public void lv_ItemSelectionChanged1(Object sender, ListViewItemSelectionChangedEventArgs e)
+        public void lv_ItemSelectionChanged(Object sender, ListViewItemSelectionChangedEventArgs e)
         {
             if (e.IsSelected && e.Item != null)
             {
@@ -150,7 +150,7 @@ namespace melsario
             }
         }
 
-        public void lv_ItemSelectionChanged2(Object sender, ListViewItemSelectionChangedEventArgs e)
+        public void lv_ItemSelectionBlocked(Object sender, ListViewItemSelectionChangedEventArgs e)
         {
             if (e.IsSelected && e.Item != null)
             {
