@@ -38,7 +38,7 @@ namespace melsario
             }
             else if (g != gorev.Delete) hedef = Path.Combine(klasor, Path.GetFileName(kaynak));
             bool dizin = l == FolderList;
-            Islem p = new Islem("Dosya ve klasör işlemleri", kaynak + (hedef == null ? "" : " > " + hedef), 0, FileOpTab);
+            Islem p = new Islem("Dosya ve klasör işlemleri", kaynak + (hedef == null ? "" : " > " + hedef), 0, LibraryTab);
             p.DoWork += delegate
             {
                 if (hedef != null && (File.Exists(hedef) || Directory.Exists(hedef))) throw new IOException(StringTranslator.Translate("Geçersiz değer") + ": " + hedef);

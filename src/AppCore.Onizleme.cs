@@ -15,7 +15,7 @@ namespace melsario
         {
             if (!gecerli(item)) return;
             string yol = item.Tag as string;
-            if (t == FileOpTab || gecerli(yol))
+            if (t == LibraryTab || gecerli(yol))
             {
                 if (Directory.Exists(yol)) klasorAc(yol);
                 else ac(yol);

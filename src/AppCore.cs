@@ -56,8 +56,8 @@ namespace melsario
         public static Label StatusLabel = new Label();
         public static ProgressBar MainProgressBar = new ProgressBar();
         public static TabControl MainTabs = new TabControl();
-        public static Sekme DownloadTab = new Sekme(), FileOpTab = new Sekme(), SettingsTab = new Sekme();
-        public static ToolStrip MainToolStrip = new ToolStrip(), SecondaryToolStrip = new ToolStrip(), TertiaryToolStrip = new ToolStrip();
+        public static Sekme DownloadTab = new Sekme(), LibraryTab = new Sekme(), SettingsTab = new Sekme();
+        public static ToolStrip DownloadToolStrip = new ToolStrip(), LibraryToolStrip = new ToolStrip(), SettingsToolStrip = new ToolStrip();
         public static ToolStripButton DownloadButton = new ToolStripButton(), PauseButton = new ToolStripButton(), StopButton = new ToolStripButton(),
             DeleteButton = new ToolStripButton(), PreviewButton = new ToolStripButton(), AddButton = new ToolStripButton(), CopyButton = new ToolStripButton();
         public static ToolStripButton LibraryBackButton = new ToolStripButton(), LibraryForwardButton = new ToolStripButton(),
@@ -76,7 +76,7 @@ namespace melsario
         public static Liste DownloadList = new Liste(), LogList = new Liste(true), FolderList = new Liste(), FileList = new Liste();
         public static Ayarlar ayarlar = new Ayarlar();
         public static FileSystemWatcher FolderWatcher = new FileSystemWatcher(), SubfolderWatcher = new FileSystemWatcher(), ParentFolderWatcher = new FileSystemWatcher();
-        public static Islem bwKlasor = new Islem("Klasör listeleme", "", 0, FileOpTab);
+        public static Islem bwKlasor = new Islem("Klasör listeleme", "", 0, LibraryTab);
 
         static List<string> gecmis = new List<string>();
         static int gecmisSira = -1;
@@ -284,7 +284,7 @@ namespace melsario
         public static void sekmeKapat()
         {
             TabPage t = MainTabs.SelectedTab;
-            if (t != null && t != DownloadTab && t != FileOpTab && t != SettingsTab)
+            if (t != null && t != DownloadTab && t != LibraryTab && t != SettingsTab)
             {
                 // The tab before it is selected first; Mono's TabControl fails to paint after its
                 // selected tab is removed.

@@ -129,7 +129,7 @@ namespace melsario
 				AppCore.SearchButton.Text = StringTranslator.Translate("Ara");
 				AppCore.SearchToolTip.SetToolTip(AppCore.SearchButton, AppCore.SearchButton.Text);
 				AppCore.DownloadTab.Text = StringTranslator.Translate("Giriş");
-				AppCore.FileOpTab.Text = StringTranslator.Translate("Kütüphane");
+				AppCore.LibraryTab.Text = StringTranslator.Translate("Kütüphane");
 				AppCore.SettingsTab.Text = StringTranslator.Translate("Ayarlar");
 				AppCore.DownloadButton.ToolTipText = StringTranslator.Translate("İndir");
 				AppCore.DownloadButton.Text = AppCore.DownloadButton.ToolTipText;
@@ -198,38 +198,38 @@ namespace melsario
 				AppCore.MainTabs.SizeMode = TabSizeMode.Fixed;
 				AppCore.MainTabs.ShowToolTips = true;
 				AppCore.MainTabs.TabPages.Add(AppCore.DownloadTab);
-				AppCore.MainTabs.TabPages.Add(AppCore.FileOpTab);
+				AppCore.MainTabs.TabPages.Add(AppCore.LibraryTab);
 				AppCore.MainTabs.TabPages.Add(AppCore.SettingsTab);
 				
-				AppCore.DownloadTab.Controls.Add(AppCore.MainToolStrip);
-				AppCore.MainToolStrip.Items.Add(AppCore.DownloadTab.ProgressBar);
-				AppCore.MainToolStrip.Items.Add(AppCore.tumunuSecButon(AppCore.DownloadList, true));
-				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.DownloadButton);
-				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.PauseButton);
-				AppCore.MainToolStrip.Items.Add(AppCore.StopButton);
-				AppCore.MainToolStrip.Items.Add(AppCore.DeleteButton);
-				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.PreviewButton);
-				AppCore.MainToolStrip.Items.Add(AppCore.CopyButton);
-				AppCore.MainToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.MainToolStrip.Items.Add(AppCore.AddButton);
-				AppCore.MainToolStrip.Items.Add(AppCore.hakkindaButon());
+				AppCore.DownloadTab.Controls.Add(AppCore.DownloadToolStrip);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.DownloadTab.ProgressBar);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.tumunuSecButon(AppCore.DownloadList, true));
+				AppCore.DownloadToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.DownloadToolStrip.Items.Add(AppCore.DownloadButton);
+				AppCore.DownloadToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.DownloadToolStrip.Items.Add(AppCore.PauseButton);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.StopButton);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.DeleteButton);
+				AppCore.DownloadToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.DownloadToolStrip.Items.Add(AppCore.PreviewButton);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.CopyButton);
+				AppCore.DownloadToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.DownloadToolStrip.Items.Add(AppCore.AddButton);
+				AppCore.DownloadToolStrip.Items.Add(AppCore.hakkindaButon());
 				
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.FileOpTab.ProgressBar);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.tumunuSecButon());
-				AppCore.SecondaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryBackButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryForwardButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryRefreshButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryHomeButton);
-				AppCore.SecondaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryCopyButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryMoveButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryDeleteButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.LibraryRenameButton);
-				AppCore.SecondaryToolStrip.Items.Add(AppCore.hakkindaButon());
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryTab.ProgressBar);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.tumunuSecButon());
+				AppCore.LibraryToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryBackButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryForwardButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryRefreshButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryHomeButton);
+				AppCore.LibraryToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryCopyButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryMoveButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryDeleteButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.LibraryRenameButton);
+				AppCore.LibraryToolStrip.Items.Add(AppCore.hakkindaButon());
 
 				AppCore.DownloadList.cms.Items.Add(AppCore.PreviewMenuItem);
 				AppCore.DownloadList.cms.Items.Add(AppCore.CopyMenuItem);
@@ -264,25 +264,25 @@ namespace melsario
 				AppCore.FileList.cms.Items.Add(AppCore.FileRefreshMenuItem);
 				AppCore.FileList.cms.Items.Add(AppCore.FileHomeMenuItem);
 				
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.SettingsTab.ProgressBar);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.ImportButton);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.ExportButton);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.ResetButton);
-				AppCore.TertiaryToolStrip.Items.Add(new ToolStripSeparator());
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.UnlimitedLabel);
-				AppCore.TertiaryToolStrip.Items.Add(AppCore.hakkindaButon());
+				AppCore.SettingsToolStrip.Items.Add(AppCore.SettingsTab.ProgressBar);
+				AppCore.SettingsToolStrip.Items.Add(AppCore.ImportButton);
+				AppCore.SettingsToolStrip.Items.Add(AppCore.ExportButton);
+				AppCore.SettingsToolStrip.Items.Add(AppCore.ResetButton);
+				AppCore.SettingsToolStrip.Items.Add(new ToolStripSeparator());
+				AppCore.SettingsToolStrip.Items.Add(AppCore.UnlimitedLabel);
+				AppCore.SettingsToolStrip.Items.Add(AppCore.hakkindaButon());
 
 				AppCore.DownloadTab.Controls.Add(AppCore.DownloadList);
 				AppCore.DownloadTab.Controls.Add(AppCore.LogList);
 				
-				AppCore.FileOpTab.Controls.Add(AppCore.SecondaryToolStrip);
-				AppCore.FileOpTab.Controls.Add(AppCore.FolderList);
-				AppCore.FileOpTab.Controls.Add(AppCore.FileList);
-				AppCore.FileOpTab.ToolStrip = AppCore.SecondaryToolStrip;
+				AppCore.LibraryTab.Controls.Add(AppCore.LibraryToolStrip);
+				AppCore.LibraryTab.Controls.Add(AppCore.FolderList);
+				AppCore.LibraryTab.Controls.Add(AppCore.FileList);
+				AppCore.LibraryTab.ToolStrip = AppCore.LibraryToolStrip;
 				
-				AppCore.SettingsTab.Controls.Add(AppCore.TertiaryToolStrip);
+				AppCore.SettingsTab.Controls.Add(AppCore.SettingsToolStrip);
 				AppCore.SettingsTab.Controls.Add(AppCore.ayarlar);
-				AppCore.SettingsTab.ToolStrip = AppCore.TertiaryToolStrip;
+				AppCore.SettingsTab.ToolStrip = AppCore.SettingsToolStrip;
 				AppCore.SettingsTab.Content = AppCore.ayarlar;
 
 				AppCore.DownloadList.Columns.Add(StringTranslator.Translate("Bağlantı"));
@@ -333,13 +333,13 @@ namespace melsario
 				AppCore.ayarla(AppCore.ayarlar);
 				AppCore.ayarla(AppCore.MainTabs);
 				AppCore.ayarla(AppCore.DownloadTab);
-				AppCore.ayarla(AppCore.FileOpTab);
+				AppCore.ayarla(AppCore.LibraryTab);
 				AppCore.ayarla(AppCore.SettingsTab);
 
 				AppCore.DownloadList.tpOnce = AppCore.DownloadTab;
 				AppCore.LogList.tpOnce = AppCore.DownloadTab;
-				AppCore.FolderList.tpOnce = AppCore.FileOpTab;
-				AppCore.FileList.tpOnce = AppCore.FileOpTab;
+				AppCore.FolderList.tpOnce = AppCore.LibraryTab;
+				AppCore.FileList.tpOnce = AppCore.LibraryTab;
 				
 				try
 				{
@@ -616,11 +616,11 @@ namespace melsario
 
 				catch{}
 
-				AppCore.FileOpTab.Resim = "kutuphane";
+				AppCore.LibraryTab.Resim = "kutuphane";
 				
 				try
 				{
-					AppCore.FileOpTab.ImageIndex = AppCore.resimler.Images.IndexOfKey("kutuphane");
+					AppCore.LibraryTab.ImageIndex = AppCore.resimler.Images.IndexOfKey("kutuphane");
 				}
 
 				catch{}
@@ -635,9 +635,9 @@ namespace melsario
 				catch{}
 
 				AppCore.MainTabs.ImageList = AppCore.resimler;
-				AppCore.MainToolStrip.ImageList = AppCore.resimler;
-				AppCore.SecondaryToolStrip.ImageList = AppCore.resimler;
-				AppCore.TertiaryToolStrip.ImageList = AppCore.resimler;
+				AppCore.DownloadToolStrip.ImageList = AppCore.resimler;
+				AppCore.LibraryToolStrip.ImageList = AppCore.resimler;
+				AppCore.SettingsToolStrip.ImageList = AppCore.resimler;
 				
 				AppCore.DownloadButton.ImageKey = "indir";
 				AppCore.PauseButton.ImageKey = "duraklat";
@@ -1146,13 +1146,13 @@ namespace melsario
 							// the exception is swallowed and the tab keeps its previous title.
 							if(Path.GetFullPath(AppCore.FolderWatcher.Path) == Path.GetFullPath(AppCore.GKlasor))
 							{
-								AppCore.FileOpTab.Text = StringTranslator.Translate("Kütüphane");
+								AppCore.LibraryTab.Text = StringTranslator.Translate("Kütüphane");
 							}
 
 							else
 							{
 								s = Path.GetFileName(AppCore.FolderWatcher.Path);
-								AppCore.FileOpTab.Text = AppCore.gecerli(s) ? s : AppCore.FolderWatcher.Path;
+								AppCore.LibraryTab.Text = AppCore.gecerli(s) ? s : AppCore.FolderWatcher.Path;
 							}
 						}
 						
@@ -1682,21 +1682,21 @@ namespace melsario
 
 			try
 			{
-				AppCore.MainToolStrip.Width = AppCore.MainToolStrip.Parent.ClientSize.Width;
+				AppCore.DownloadToolStrip.Width = AppCore.DownloadToolStrip.Parent.ClientSize.Width;
 			}
 
 			catch{}
 
 			try
 			{
-				AppCore.SecondaryToolStrip.Width = AppCore.SecondaryToolStrip.Parent.ClientSize.Width;
+				AppCore.LibraryToolStrip.Width = AppCore.LibraryToolStrip.Parent.ClientSize.Width;
 			}
 
 			catch{}
 
 			try
 			{
-				AppCore.TertiaryToolStrip.Width = AppCore.TertiaryToolStrip.Parent.ClientSize.Width;
+				AppCore.SettingsToolStrip.Width = AppCore.SettingsToolStrip.Parent.ClientSize.Width;
 			}
 
 			catch{}
@@ -1733,7 +1733,7 @@ namespace melsario
 			{
 				// The list and the log share the tab height equally below the toolbar; 15 px
 				// covers the gaps, for example (400 - 25 - 15) / 2 = 180 each.
-				AppCore.DownloadList.Height = (AppCore.DownloadList.Parent.ClientSize.Height - AppCore.MainToolStrip.Height - 15) / 2;
+				AppCore.DownloadList.Height = (AppCore.DownloadList.Parent.ClientSize.Height - AppCore.DownloadToolStrip.Height - 15) / 2;
 			}
 
 			catch{}
@@ -1747,7 +1747,7 @@ namespace melsario
 
 			try
 			{
-				AppCore.DownloadList.Location = new Point(0, AppCore.MainToolStrip.Height + 5);
+				AppCore.DownloadList.Location = new Point(0, AppCore.DownloadToolStrip.Height + 5);
 			}
 
 			catch{}
@@ -1789,7 +1789,7 @@ namespace melsario
 
 			try
 			{
-				AppCore.FolderList.Height = (AppCore.FolderList.Parent.ClientSize.Height - AppCore.SecondaryToolStrip.Height - 15) / 2;
+				AppCore.FolderList.Height = (AppCore.FolderList.Parent.ClientSize.Height - AppCore.LibraryToolStrip.Height - 15) / 2;
 			}
 
 			catch{}
@@ -1803,7 +1803,7 @@ namespace melsario
 
 			try
 			{
-				AppCore.FolderList.Location = new Point(0, AppCore.SecondaryToolStrip.Height + 5);
+				AppCore.FolderList.Location = new Point(0, AppCore.LibraryToolStrip.Height + 5);
 			}
 
 			catch{}

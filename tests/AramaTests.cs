@@ -89,7 +89,7 @@ namespace belgeindir.Tests
                 Ortam.Ui(() => AppCore.sekmeKapat());
 
                 // The time limit ends only the run it was started for, not a quick restart.
-                Islem p = new Islem("Klasör listeleme", "tekrar", 2000, AppCore.FileOpTab) { tekrarlanabilir = true };
+                Islem p = new Islem("Klasör listeleme", "tekrar", 2000, AppCore.LibraryTab) { tekrarlanabilir = true };
                 int n = 0;
                 p.DoWork += delegate { if (++n == 2) Thread.Sleep(4000); };
                 Ortam.Ui(() => p.Basla());

@@ -70,7 +70,7 @@ namespace belgeindir.Tests
         [Fact]
         public void Hakkinda_SurumuGosterir()
         {
-            Ortam.Ui(() => AppCore.MainToolStrip.Items.Cast<ToolStripItem>().Last().PerformClick());
+            Ortam.Ui(() => AppCore.DownloadToolStrip.Items.Cast<ToolStripItem>().Last().PerformClick());
             Assert.True(Ortam.MesajVar(AppCore.baslik + Environment.NewLine + "Kullanılan Sürüm: 1.0.0.0" + Environment.NewLine + AppCore.alikoker));
         }
 

@@ -71,12 +71,12 @@ namespace belgeindir.Tests
             string alt = Path.Combine(Ortam.Kutuphane, "alt");
             Ortam.Ui(() =>
             {
-                AppCore.onizleme(AppCore.FileOpTab, AppCore.CreateFolderItem("alt", alt));
+                AppCore.onizleme(AppCore.LibraryTab, AppCore.CreateFolderItem("alt", alt));
                 Assert.Equal(alt, AppCore.FolderWatcher.Path);
                 AppCore.klasorAc(Ortam.Kutuphane);
                 AppCore.sekmeGec(1);
                 AppCore.sekmeKapat();
-                Assert.Same(AppCore.FileOpTab, AppCore.MainTabs.TabPages[1]);
+                Assert.Same(AppCore.LibraryTab, AppCore.MainTabs.TabPages[1]);
             });
         }
     }
