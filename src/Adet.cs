@@ -46,7 +46,7 @@ namespace melsario
                 int _Yuzde = ComputePercent();
                 if (_Yuzde > _progressBar.Value || _progressBar.Value == 100)
                     _progressBar.Value = _Yuzde;
-                if (AppCore.gecerli((Control)tabItem))
+                if (AppCore.gecerli(tabItem))
                 {
                     // The tab animation thread starts at 0% only if none is running, and stops at
                     // 100% with the tab image set back to its resting key.

@@ -158,7 +158,7 @@ namespace melsario
         static bool parcaIndir(Islem ana, Islem alt, string adres, Indir parca, string dosya, bool aralik)
         {
             WebRequest r = WebRequest.Create(adres);
-            if (aralik) ((HttpWebRequest)r).AddRange((long)parca.veriBas, (long)parca.veriSon);
+            if (aralik) ((HttpWebRequest)r).AddRange(parca.veriBas, parca.veriSon);
             byte[] tampon = new byte[Math.Max(100, Ayar.ReadInt("PBufferBoyut"))];
             parca.boyutIndirilen = 0;
             using (WebResponse h = r.GetResponse())

@@ -19,10 +19,10 @@ namespace melsario
         }
 
         public static int ReadInt(string _Ayar)
-        {try
+        {
+            try
             {
-                string ss = Registry.GetValue(AppCore.anahtar, _Ayar, null).ToString();
-                return Convert.ToInt32(ss);
+                return Convert.ToInt32(Registry.GetValue(AppCore.anahtar, _Ayar, null).ToString());
             }
             catch
             {

@@ -179,8 +179,8 @@ namespace melsario
 				// Shown next to numeric settings: a value of 0 means unlimited.
 				AppCore.UnlimitedLabel.Text = "(0: " + StringTranslator.Translate("Sınırsız") + ")";
 				
-				AppCore.FolderList.ListViewItemSorter = new melsario.ListeC();
-				AppCore.FileList.ListViewItemSorter = new melsario.ListeC();
+				AppCore.FolderList.ListViewItemSorter = new ListeC();
+				AppCore.FileList.ListViewItemSorter = new ListeC();
 				
 				foreach(string s in AppCore.turler)
 				{

@@ -69,12 +69,12 @@ namespace melsario
 
             // Normal worker completion goes through Bitir, so counters and logging run once
             // whether the task ends by completion, cancel or timeout.
-            RunWorkerCompleted += (param0, param1) =>
+            RunWorkerCompleted += (sender, e) =>
             {
                 Bitir();
             };
 
-            Disposed += (param0, param1) =>
+            Disposed += (sender, e) =>
             {
                 IsDisposed = true;
             };
@@ -189,7 +189,7 @@ namespace melsario
                     if (Timeout > 0)
                     {
                         int calisma = tekrar;
-                        Action<string> a = (param0) =>
+                        Action<string> a = (_) =>
                         {
                             Thread.Sleep(Timeout + 3000);
                             if (bitirilmedi && tekrar == calisma)

@@ -27,13 +27,13 @@ namespace melsario
             ContextLabel = new ToolStripLabel("a");
             cms.Items.Add(ContextLabel);
             cms.Items.Add(new ToolStripSeparator());
-            cms.ItemAdded += (param0, param1) =>
+            cms.ItemAdded += (sender, e) =>
             {
                 boyutlandirSag();
             };
             cms.ImageList = AppCore.resimler;
             cms.AutoClose = true;
-            cms.ItemClicked += (param0, param1) =>
+            cms.ItemClicked += (sender, e) =>
             {
                 cms.Hide();
             };
@@ -70,20 +70,20 @@ namespace melsario
             View = View.Details;
             ShowItemToolTips = true;
 
-            ParentChanged += (param0, param1) =>
+            ParentChanged += (sender, e) =>
             {
                 boyutlandir();
             };
-            Resize += (param0, param1) =>
+            Resize += (sender, e) =>
             {
                 boyutlandir();
             };
 
-            MouseEnter += (param0, param1) =>
+            MouseEnter += (sender, e) =>
             {
                 BackColor = AppCore.renk3;
             };
-            MouseLeave += (param0, param1) =>
+            MouseLeave += (sender, e) =>
             {
                 BackColor = AppCore.renk1;
             };
@@ -310,9 +310,8 @@ namespace melsario
 
                     // The selection is saved before default handling and restored after it, so a
                     // click adds to the selection instead of replacing it.
-                    foreach (object o in SelectedItems)
+                    foreach (ListViewItem lvi in SelectedItems)
                     {
-                        ListViewItem lvi = (ListViewItem)o;
                         st.Push(lvi);
                     }
                     base.WndProc(ref msg);
