@@ -7,7 +7,7 @@ namespace melsario
     public static partial class AppCore
     {
         /// <summary>A library task on the checked rows of both lists.</summary>
-        public static void gorevler2(gorev g)
+        public static void kutuphaneGorevleri(gorev g)
         {
             List<ListViewItem> secili = secilenler("Lütfen seçim yapın", FolderList, FileList);
             if (secili == null) return;
@@ -18,14 +18,14 @@ namespace melsario
                 if (hedef == null) return;
             }
             else if (g == gorev.Delete && !soru("Silmek istediğinizen emin misiniz?")) return;
-            foreach (ListViewItem i in secili) gorevler2islem((Liste)i.ListView, g, i, false, hedef);
+            foreach (ListViewItem i in secili) kutuphaneGorevi((Liste)i.ListView, g, i, false, hedef);
         }
 
         /// <summary>
         /// A library task on one row as a job; tekil (the right-clicked row) asks before deleting.
         /// Copy and move need the destination folder, and never overwrite.
         /// </summary>
-        public static void gorevler2islem(Liste l, gorev g, ListViewItem item, bool tekil, string klasor)
+        public static void kutuphaneGorevi(Liste l, gorev g, ListViewItem item, bool tekil, string klasor)
         {
             if (!gecerli(item) || ((g == gorev.kopyala || g == gorev.tasi) && !gecerli(klasor))) return;
             if (g == gorev.Delete && tekil && !soru("Silmek istediğinizen emin misiniz?")) return;

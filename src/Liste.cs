@@ -176,7 +176,7 @@ namespace melsario
             {
                 if (this == AppCore.FolderList || this == AppCore.FileList)
                 {
-                    AppCore.gorevler2(AppCore.gorev.Delete);
+                    AppCore.kutuphaneGorevleri(AppCore.gorev.Delete);
                 }
                 else
                 {
@@ -191,7 +191,7 @@ namespace melsario
                 }
                 else if (e.KeyCode == Keys.F2)
                 {
-                    AppCore.gorevler2(AppCore.gorev.adlandir);
+                    AppCore.kutuphaneGorevleri(AppCore.gorev.adlandir);
                 }
                 else if (e.KeyCode == Keys.F5)
                 {

@@ -410,22 +410,22 @@ namespace melsario
 
 				AppCore.LibraryCopyButton.Click += delegate
 				{
-					AppCore.gorevler2(AppCore.gorev.kopyala);
+					AppCore.kutuphaneGorevleri(AppCore.gorev.kopyala);
 				};
 
 				AppCore.LibraryMoveButton.Click += delegate
 				{
-					AppCore.gorevler2(AppCore.gorev.tasi);
+					AppCore.kutuphaneGorevleri(AppCore.gorev.tasi);
 				};
 
 				AppCore.LibraryDeleteButton.Click += delegate
 				{
-					AppCore.gorevler2(AppCore.gorev.Delete);
+					AppCore.kutuphaneGorevleri(AppCore.gorev.Delete);
 				};
 
 				AppCore.LibraryRenameButton.Click += delegate
 				{
-					AppCore.gorevler2(AppCore.gorev.adlandir);
+					AppCore.kutuphaneGorevleri(AppCore.gorev.adlandir);
 				};
 
 				AppCore.LibraryRefreshButton.Click += delegate
@@ -521,22 +521,22 @@ namespace melsario
 					// The destination folder is asked for when the menu item is clicked, before
 					// the operation starts; delete and rename pass null because they need no
 					// destination.
-					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.kopyala, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
+					AppCore.kutuphaneGorevi(AppCore.FolderList, AppCore.gorev.kopyala, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 
 				AppCore.FolderMoveMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.tasi, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
+					AppCore.kutuphaneGorevi(AppCore.FolderList, AppCore.gorev.tasi, AppCore.FolderList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 				
 				AppCore.FolderDeleteMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.Delete, AppCore.FolderList.sag, true, null);
+					AppCore.kutuphaneGorevi(AppCore.FolderList, AppCore.gorev.Delete, AppCore.FolderList.sag, true, null);
 				};
 				
 				AppCore.FolderRenameMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.adlandir, AppCore.FolderList.sag, true, null);
+					AppCore.kutuphaneGorevi(AppCore.FolderList, AppCore.gorev.adlandir, AppCore.FolderList.sag, true, null);
 				};
 
 				AppCore.FolderRefreshMenuItem.Click += delegate
@@ -561,22 +561,22 @@ namespace melsario
 
 				AppCore.FileCopyMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.kopyala, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
+					AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.kopyala, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 
 				AppCore.FileMoveMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.tasi, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
+					AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.tasi, AppCore.FileList.sag, true, AppCore.girisKlasor(null, null, false));
 				};
 				
 				AppCore.FileDeleteMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.Delete, AppCore.FileList.sag, true, null);
+					AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.Delete, AppCore.FileList.sag, true, null);
 				};
 				
 				AppCore.FileRenameMenuItem.Click += delegate
 				{
-					AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.adlandir, AppCore.FileList.sag, true, null);
+					AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.adlandir, AppCore.FileList.sag, true, null);
 				};
 
 				AppCore.FileRefreshMenuItem.Click += delegate

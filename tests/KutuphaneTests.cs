@@ -17,12 +17,12 @@ namespace belgeindir.Tests
             Ortam.Bekle(() => AppCore.lviGetir(AppCore.FileList, "belge.pdf") != null && AppCore.lviGetir(AppCore.FolderList, "alt") != null);
             Ortam.Ui(() =>
             {
-                AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FileList, "belge.pdf"), true, hedef);
-                AppCore.gorevler2islem(AppCore.FolderList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FolderList, "alt"), true, hedef);
+                AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FileList, "belge.pdf"), true, hedef);
+                AppCore.kutuphaneGorevi(AppCore.FolderList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FolderList, "alt"), true, hedef);
             });
             Ortam.Bekle(() => File.Exists(Path.Combine(hedef, "belge.pdf")) && File.Exists(Path.Combine(hedef, "alt", "ic.pdf")));
             File.WriteAllText(Path.Combine(hedef, "belge.pdf"), "eski");
-            Ortam.Ui(() => AppCore.gorevler2islem(AppCore.FileList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FileList, "belge.pdf"), true, hedef));
+            Ortam.Ui(() => AppCore.kutuphaneGorevi(AppCore.FileList, AppCore.gorev.kopyala, AppCore.lviGetir(AppCore.FileList, "belge.pdf"), true, hedef));
             Ortam.Bekle(() => Ortam.LogVar("Geçersiz değer: " + Path.Combine(hedef, "belge.pdf")));
             Assert.Equal("eski", File.ReadAllText(Path.Combine(hedef, "belge.pdf")));
         }
